@@ -13,6 +13,10 @@ static class Program
 
         new GameObject("AppLoader").AddComponent<AppLoader>();
         FrameDriver.Run(seconds);
+
+        // The player leaves the game: the engine reports the app losing focus and pausing.
+        FrameDriver.SetApplicationFocus(false);
+        FrameDriver.SetApplicationPause(true);
         return 0;
     }
 }

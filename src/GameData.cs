@@ -28,6 +28,15 @@ namespace SydaTia.Game
 
         public int nowLevel;
 
+        /// <summary>
+        /// The loaded save, the same object as DataClassHandler&lt;GameData&gt;.data. Internal, so
+        /// that the JSON writer, which writes public members, leaves it out.
+        /// </summary>
+        internal static GameData data
+        {
+            get { return DataClassHandler<GameData>.data; }
+        }
+
         public GameData()
         {
             SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);

@@ -10,6 +10,16 @@ namespace SydaTia.Game
     /// </summary>
     public class SkillInfoPanel : AbstractAnimPanel
     {
+        /// <summary>
+        /// What the popup shows, as OnPanelOpen reads its first argument: 1 a crew member, 2 a
+        /// boat skill.
+        /// </summary>
+        public enum ShowType
+        {
+            Crew = 1,
+            Boat = 2,
+        }
+
         [SerializeField]
         private Image m_SkillIcon = null;
         [SerializeField]

@@ -11,9 +11,25 @@ namespace SydaTia.Game
         static Ixberex.TDTableMetaData m_MetaData = new Ixberex.TDTableMetaData(Parse, "upgradeitem");
         static Dictionary<int, TDUpgradeItem> m_DataCache = new Dictionary<int, TDUpgradeItem>();
         static List<TDUpgradeItem> m_DataList = new List<TDUpgradeItem>();
+        static Dictionary<int, List<TDUpgradeItem>> m_DictGroupItems = new Dictionary<int, List<TDUpgradeItem>>();
+
+        /// <summary>
+        /// Rows grouped by their button group (btnId).
+        /// </summary>
+        public static Dictionary<int, List<TDUpgradeItem>> DictGroupItems
+        {
+            get { return m_DictGroupItems; }
+        }
 
         static void CompleteRowAdd(TDUpgradeItem tdData)
         {
+            List<TDUpgradeItem> group;
+            if (!m_DictGroupItems.TryGetValue(tdData.btnId, out group))
+            {
+                group = new List<TDUpgradeItem>();
+                m_DictGroupItems.Add(tdData.btnId, group);
+            }
+            group.Add(tdData);
         }
         public static Ixberex.TDTableMetaData metaData
         {
@@ -28,6 +44,7 @@ namespace SydaTia.Game
             // Clears the rows first, so a reload replaces the table instead of adding to it.
             m_DataCache.Clear();
             m_DataList.Clear();
+            m_DictGroupItems.Clear();
 
             Ixberex.DataStreamReader dataR = new Ixberex.DataStreamReader(fileData);
 

@@ -7,14 +7,14 @@ namespace SydaTia.Game
     /// </summary>
     public class UpgradeHandler
     {
-        protected TDUpgradeKey m_Conf;
+        protected TDUpgradeItem m_Conf;
 
-        public TDUpgradeKey itemConf
+        public TDUpgradeItem itemConf
         {
             get { return m_Conf; }
         }
 
-        public void SetConf(TDUpgradeKey conf)
+        public void SetConf(TDUpgradeItem conf)
         {
             m_Conf = conf;
         }

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace SydaTia.Game
 {
     /// <summary>
-    /// Builds one handler per upgrade-key table row, keyed by id.
+    /// Builds one handler per upgrade item table row, keyed by id.
     /// </summary>
     public class UpgradeHandlerMgr : TSingleton<UpgradeHandlerMgr>
     {
@@ -34,7 +34,7 @@ namespace SydaTia.Game
         public void InitAllHandler()
         {
             m_UpgradeHandlers = new Dictionary<int, UpgradeHandler>();
-            var dataList = TDUpgradeKeyTable.dataList;
+            var dataList = TDUpgradeItemTable.dataList;
             for (int i = 0; i < dataList.Count; i++)
             {
                 var data = dataList[i];

@@ -52,6 +52,16 @@ namespace Ixberex
             }
         }
 
+        private void OnApplicationPause(bool pauseStatus)
+        {
+            TSingleton<EventSystem>.S.Send(EngineEventID.OnApplicationPauseChange, pauseStatus);
+        }
+
+        private void OnApplicationFocus(bool focusStatus)
+        {
+            TSingleton<EventSystem>.S.Send(EngineEventID.OnApplicationFocusChange, focusStatus);
+        }
+
         protected virtual void InitThirdLibConfig()
         {
         }

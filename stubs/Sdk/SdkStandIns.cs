@@ -1,5 +1,6 @@
-// Stand-ins for the studio's wrappers of outside services (SDK bootstrap, analytics, crash
-// reports, social, ads). None of these services exists here: each logs what it is asked.
+// Stand-ins for the studio's wrappers of outside services: the SDK bootstrap, analytics, crash
+// reports and the social network and store. None of these services exists here: each logs what it
+// is asked and does nothing else.
 using Ixberex;
 
 namespace Ixberex
@@ -26,17 +27,16 @@ namespace Ixberex
     public class SocialMgr : TSingleton<SocialMgr>
     {
         public void Init() { Log.i("[SDK stand-in] SocialMgr.Init"); }
+        public void OpenMarketRatePage() { Log.i("[SDK stand-in] SocialMgr.OpenMarketRatePage"); }
     }
 
     /// <summary>Stand-in for the analytics service.</summary>
     public class DataAnalysisMgr : TMonoSingleton<DataAnalysisMgr>
     {
-        public void Init() { Log.i("[SDK stand-in] DataAnalysisMgr.Init"); }
-    }
-
-    /// <summary>Stand-in for the ad networks.</summary>
-    public class AdsMgr : TSingleton<AdsMgr>
-    {
-        public void Init() { Log.i("[SDK stand-in] AdsMgr.Init"); }
+        public void Init() { Log.i("[Analytics stand-in] Init"); }
+        public void CustomEvent(string eventId, string label) { Log.i("[Analytics stand-in] " + eventId + " " + label); }
+        public void CustomEventDailySingle(string eventId) { Log.i("[Analytics stand-in] " + eventId + " (daily)"); }
+        public void CustomEventWithDate(string eventId, string label) { Log.i("[Analytics stand-in] " + eventId + " " + label + " (dated)"); }
+        public void CustomEventLifeCircleSingle(string eventId) { Log.i("[Analytics stand-in] " + eventId + " (once)"); }
     }
 }

@@ -55,6 +55,28 @@ namespace UnityEngine
             Time.frameCount++;
         }
 
+        /// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause(bool) to every behaviour.</summary>
+        public static void SetApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
+
+        /// <summary>The app gains (true) or loses (false) the focus: OnApplicationFocus(bool) to every behaviour.</summary>
+        public static void SetApplicationFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }
+
+        static void Broadcast(string message, bool value)
+        {
+            foreach (var b in Lifecycle.Snapshot())
+            {
+                if (!b.isActiveAndEnabled || b.m_Destroyed) continue;
+                for (var t = b.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    var m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(bool) }, null);
+                    if (m == null) continue;
+                    try { m.Invoke(b, new object[] { value }); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                    break;
+                }
+            }
+        }
+
         /// <summary>Runs frames of deltaTime until seconds of game time have passed.</summary>
         public static void Run(float seconds, float deltaTime = 1f / 30f)
         {

@@ -72,6 +72,13 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+                foreach (var c in t.m_GameObject.m_Components)
+                    if (c is T found && !c.m_Destroyed) return found;
+            return default(T);
+        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
         // Lifecycle bookkeeping for behaviours, kept here so that every component has it.

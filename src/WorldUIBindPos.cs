@@ -1,0 +1,24 @@
+using Ixberex;
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// A UI element put over a point of the game world when the point is set.
+    /// </summary>
+    public class WorldUIBindPos : MonoBehaviour
+    {
+        private Vector3 m_FollowPosition;
+
+        public Vector3 followPosition
+        {
+            get { return m_FollowPosition; }
+            set
+            {
+                m_FollowPosition = value;
+                GameExtensions.ScreenPosition2UIPosition(TMonoSingleton<GameCamMgr>.S.gameplayCamera,
+                    TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, value, transform);
+            }
+        }
+    }
+}
