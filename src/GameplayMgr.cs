@@ -166,8 +166,8 @@ namespace SydaTia.Game
                     long.TryParse(timeStr, out lng);
 
                     var lastTime = date.AddMilliseconds(lng);
-                    // Compares a UTC-epoch-based time against local DateTime.Now.
-                    var minutes = (int)(DateTime.Now - lastTime).TotalMinutes;
+                    // The timestamp counts from the epoch in UTC, so it is compared with UTC now.
+                    var minutes = (int)(DateTime.UtcNow - lastTime).TotalMinutes;
                     Log.i(minutes);
                     if (minutes > 2)
                     {

@@ -5,7 +5,7 @@ namespace Ixberex
 {
     /// <summary>
     /// Whole number of any size for currencies. A class, so that a missing value is null; == and
-    /// != compare references. ToString gives plain decimal digits with a leading '-' when
+    /// != compare references, Equals compares values. ToString gives plain decimal digits with a leading '-' when
     /// negative, which the string constructor and int/long/float/double.Parse read back.
     /// </summary>
     public class BigInteger
@@ -35,6 +35,17 @@ namespace Ixberex
         public static implicit operator BigInteger(long value)
         {
             return new BigInteger((System.Numerics.BigInteger)value);
+        }
+
+        public override bool Equals(object obj)
+        {
+            BigInteger other = obj as BigInteger;
+            return !ReferenceEquals(other, null) && m_Value == other.m_Value;
+        }
+
+        public override int GetHashCode()
+        {
+            return m_Value.GetHashCode();
         }
 
         #region Operators
