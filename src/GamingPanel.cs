@@ -382,16 +382,16 @@ namespace SydaTia.Game
 
 		private void OnPanelUpdate(int key,params object[] param)
 		{
-			// The topmost panel other than the info panel decides whether the info panel shows its
-			// settings state.
+			// The topmost panel other than the info panel decides whether the info panel's settings
+			// button works: off while the settings panel is already on top.
 			int panelId = UIMgr.S.FindTopPanel<int> (m_TopBlackList);
 			var infoPanel= UIMgr.S.FindPanel<UIID>(UIID.GameInfoPanel);
 			if (infoPanel != null) 
 			{
 				if (panelId == (int)UIID.SettingPanel)
-					(infoPanel as GameInfoPanel).SetSettingState (true);
-				else 
 					(infoPanel as GameInfoPanel).SetSettingState (false);
+				else 
+					(infoPanel as GameInfoPanel).SetSettingState (true);
 			}
 		}
 

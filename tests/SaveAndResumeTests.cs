@@ -59,6 +59,25 @@ public class SaveAndResumeTests
     }
 
     [Fact]
+    public void WithNoSaveAStartMakesANewOneAndASpendBeyondTheBalanceTakesNothing()
+    {
+        var empty = Path.Combine(Path.GetTempPath(), "fishing-empty-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(empty);
+        var fresh = StartAgainFrom(empty);
+        Assert.Equal(1, (int)fresh["nowLevel"]);
+        Assert.Equal(1, (int)fresh["crewData"]["lstCrews"][0]["id"]);
+        Assert.Equal(1, (int)fresh["spinBonusRate"]);
+        Assert.Equal("0", (string)fresh["strGems"]);
+
+        var coins = Play.Coins;
+        var gems = Play.Gems;
+        Assert.False(PlayerInfoMgr.AddCoins(-(coins + 1)));
+        Assert.False(PlayerInfoMgr.AddGems(-(gems + 1)));
+        Assert.Equal(coins, Play.Coins);
+        Assert.Equal(gems, Play.Gems);
+    }
+
+    [Fact]
     public void ResumingMinutesLaterPaysTheOfflineRewardOnceOrTwiceByTheAd()
     {
         using var quiet = Play.NoCat();

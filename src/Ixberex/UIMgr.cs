@@ -253,6 +253,21 @@ namespace Ixberex
             return panel;
         }
 
+        /// <summary>
+        /// Puts a panel just below another one, as a mask sits below its panel.
+        /// </summary>
+        internal void PlaceBelow(int id, AbstractPanel owner)
+        {
+            AbstractPanel panel = m_Panels.Find(p => p.uiID == id);
+            if (panel == null || !m_Panels.Contains(owner))
+            {
+                return;
+            }
+            m_Panels.Remove(panel);
+            m_Panels.Insert(m_Panels.IndexOf(owner), panel);
+            SendPanelUpdate();
+        }
+
         internal void ClosePanel(AbstractPanel panel)
         {
             if (!m_Panels.Remove(panel))
@@ -359,6 +374,7 @@ namespace Ixberex
             m_DependCounts.TryGetValue(id, out count);
             m_DependCounts[id] = count + 1;
             TMonoSingleton<UIMgr>.S.OpenPanel(id);
+            TMonoSingleton<UIMgr>.S.PlaceBelow(id, this);
         }
 
         public void CloseDependPanel<T>(T uiid) where T : IConvertible

@@ -44,11 +44,13 @@ namespace UnityEngine
 
         internal static Object Asset(string path, Type type)
         {
-            string key = type.FullName + ":" + path;
-            if (s_Assets.TryGetValue(key, out var cached) && cached) return cached;
+            bool prefab = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            string key = (prefab ? "" : type.FullName) + ":" + path;
+            if (s_Assets.TryGetValue(key, out var cached) && cached)
+                return cached is GameObject g && typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : cached;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             Object asset;
-            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            if (prefab)
             {
                 var artType = type == typeof(Object) ? ArtTypeOf(name) : null;
                 if (artType != null) asset = NewArt(artType, name);
@@ -56,12 +58,12 @@ namespace UnityEngine
                 {
                     var go = new GameObject(name, true) { m_Placeholder = true };
                     if (TypesByName.TryGetValue(name, out var cls) && typeof(MonoBehaviour).IsAssignableFrom(cls)) go.AddComponent(cls);
-                    asset = typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
+                    asset = go;
                 }
             }
             else asset = NewArt(type, name);
             s_Assets[key] = asset;
-            return asset;
+            return asset is GameObject o && typeof(Component).IsAssignableFrom(type) ? o.GetComponent(type) : asset;
         }
 
         static Type ArtTypeOf(string name)
