@@ -28,6 +28,7 @@ namespace SydaTia.Game
 
 			// SDK
 			SDKMgr.S.Init();
+			InitSDK();
 		}
 
 		void InitSDK()
