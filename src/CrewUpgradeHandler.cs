@@ -42,6 +42,7 @@ namespace SydaTia.Game
                     else
                     {
                         info.Upgrade(1);
+                        TSingleton<EventSystem>.S.Send(EventID.RefeshCrew);
                         // Level 1 right after Upgrade(1) is logged as a new crew member rather
                         // than an upgrade.
                         if (info.level == 1)

@@ -42,7 +42,7 @@ namespace SydaTia.Game
             {
                 if (skillIds[i] == skillId)
                 {
-                    return data.SkillBaseList[i] + data.skillAddVal[i] * (level - 1);
+                    return data.SkillBaseList[i] + data.SkillAddList[i] * (level - 1);
                 }
             }
 

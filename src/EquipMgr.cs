@@ -16,7 +16,7 @@ namespace SydaTia.Game
 
             for (int i = 0; i < TDEquipmentTable.count; i++)
             {
-                m_data.AddPiece(i + 1);
+                m_data.AddPiece(i + 1, 0);
             }
 
             m_data.GetEquipsList().ForEach(p => p.BindData(TDEquipmentTable.GetData(p.id)));

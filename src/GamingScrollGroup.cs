@@ -7,7 +7,7 @@ namespace SydaTia.Game
     /// <summary>
     /// The upgrade list of a bottom button: one row an upgrade item of the list's groups, shown by
     /// the row's button updater and bought through its upgrade handler. Rows follow every change
-    /// of money, crew, equipment and boat.
+    /// of money, crew, equipment and boat, and the crew put on the boat.
     /// </summary>
     public class GamingScrollGroup : MonoBehaviour
     {
@@ -21,7 +21,7 @@ namespace SydaTia.Game
         private static readonly EventID[] REFRESH_EVENTS =
         {
             EventID.OnCoinsAdd, EventID.OnGemAdd, EventID.RefeshEquip, EventID.OnCoreItemLevelUp,
-            EventID.OnCoreLvlAdd, EventID.OnGetCrew, EventID.RefeshCrew,
+            EventID.OnCoreLvlAdd, EventID.OnGetCrew, EventID.RefeshCrew, EventID.OnForceUpgradeBottom,
         };
 
         [SerializeField]

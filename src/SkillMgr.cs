@@ -25,6 +25,7 @@ namespace SydaTia.Game
             ReadSkillFromEquip();
 
             TSingleton<EventSystem>.S.Register(EventID.RefeshCrew, RefeshCrew);
+            TSingleton<EventSystem>.S.Register(EventID.OnGetCrew, RefeshCrew);
             TSingleton<EventSystem>.S.Register(EventID.OnCoreItemLevelUp, RefeshCore);
             TSingleton<EventSystem>.S.Register(EventID.RefeshEquip, RefeshEquip);
 
