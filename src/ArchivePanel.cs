@@ -50,6 +50,7 @@ namespace SydaTia.Game {
             base.BeforDestroy();
             m_CloseButton.onClick.RemoveAllListeners();
             m_MaskCloseButton.onClick.RemoveAllListeners();
+            EventSystem.S.UnRegister(EventID.OnCatchNewFish, CatchNewFish);
         }
 
         protected override void OnPanelHideBegin() {
@@ -92,11 +93,11 @@ namespace SydaTia.Game {
         }
 
         /// <summary>
-        /// Handler for OnCatchNewFish. It resets the cell count and scroll position so the cells
-        /// render again with the new unlock state.
+        /// Handler for OnCatchNewFish. It sets the same cell count and scroll position as OnOpen so
+        /// the cells render again with the new unlock state.
         /// </summary>
         void CatchNewFish(int key,params object[] param) {
-            m_ListView.SetDataCount(TDFishTable.count);
+            m_ListView.SetDataCount(TDFishTable.count + 3);
             m_ListView.MoveToTarget(1f);
         }
     }

@@ -92,6 +92,8 @@ namespace SydaTia.Game
             // slider is hidden.
             if (DataClassHandler<GameData>.data.nowLevel < TDMapTable.count)
             {
+                // Shown again once a new game has left the last map.
+                m_CoinSlider.gameObject.SetActive(true);
                 if (TDMapTable.GetCostByIndex(DataClassHandler<GameData>.data.nowLevel) >= DataClassHandler<GameData>.data.GetCoins())
                 {
                     // BigInteger division drops the fraction, so coins are scaled by 1,000,000
@@ -241,6 +243,8 @@ namespace SydaTia.Game
         private void OnLevelUp(int key, params object[] param)
         {
             UpdateFishIcon(0);
+            // The progress slider measures against the new map's next unlock.
+            UpdateCoins(0);
         }
 
         private void SwitchLevelComplete(int key, params object[] param)

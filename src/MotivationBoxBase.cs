@@ -59,6 +59,9 @@ namespace SydaTia.Game
 
             if (m_BoxObj != null)
                 TSingleton<EventSystem>.S.Send<EventID>(EventID.OnBoxRemove, m_BoxObj);
+            // The claimed box is let go, so neither its button nor the close pays it again.
+            btnClaim.onClick.RemoveListener(OnClaim);
+            m_Data = null;
         }
     }
 }

@@ -16,9 +16,9 @@ namespace SydaTia.Game
 
         public override void OnClose()
         {
-            // Closing while this group is active claims the coins, so dismissing the panel still
-            // grants them. This must run before base.OnClose clears m_Data.
-            if (gameObject.activeSelf)
+            // Closing while this group is active claims the coins not claimed yet, so dismissing
+            // the panel still grants them. This must run before base.OnClose clears m_Data.
+            if (gameObject.activeSelf && m_Data != null)
                 OnClaim();
 
             base.OnClose();

@@ -80,6 +80,8 @@ namespace SydaTia.Game
                 // The reward is settled by TaskMgr, then the finish is logged with the task id.
                 TSingleton<TaskMgr>.S.CheckTaskReward(m_Holder);
                 TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("FinishTask", m_Holder.id.ToString());
+                // The claimed task is let go, so a second tap pays nothing.
+                m_Holder = null;
             }
         }
     }
