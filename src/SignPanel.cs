@@ -44,8 +44,9 @@ namespace SydaTia.Game
             {
                 // Sign table ids start at 1 while slots start at 0, so slot i shows day i + 1.
                 m_Signs[i].SetData(m_Loader, TDSignTable.GetData(i + 1));
-                // Only the day that signing takes now, and only while today is not signed yet.
-                m_Signs[i].BgButton.interactable = TSingleton<SignSystem>.S.weekSignState.isSignAble && i == TSingleton<SignSystem>.S.weekSignState.signAbleIndex;
+                // When nothing is claimable today, signAbleIndex decides whether any entry stays
+                // enabled.
+                m_Signs[i].BgButton.interactable = i == TSingleton<SignSystem>.S.weekSignState.signAbleIndex;
             }
         }
 

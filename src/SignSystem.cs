@@ -44,11 +44,11 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// The day that signing now takes.
+        /// The day that signing today takes; -1 once today is signed.
         /// </summary>
         public int signAbleIndex
         {
-            get { return (lastSignIndex + 1) % WEEK_DAYS; }
+            get { return isSignAble ? (lastSignIndex + 1) % WEEK_DAYS : -1; }
         }
 
         public void Sign()
