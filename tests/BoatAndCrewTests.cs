@@ -171,24 +171,34 @@ public class BoatAndCrewTests
     public void ShortOfCoinsASkillRowOffersTheAdWhoseRewardUpgradesAndAlwaysIsRemembered()
     {
         PlayerPrefs.SetInt("UpgradeNoAdPopUp3365123", 0);
+        // Crew 4's price cut lets the row show a price below the one the upgrade charges.
+        if (CrewMgr.S.GetCrewInfoById(4) == null) CrewMgr.S.GetCrewById(4);
+        UIMgr.S.ClosePanelAsUIID(UIID.CrewPanel);
         CloseScroll();
         Gaming.OnClickBoat();
-        Spend();
+        var skill = TDCarrierSkillTable.GetData(2);
+        Action shortOfFullPrice = () =>
+        {
+            Spend();
+            var price = FormulaCaculator.CalcFormulaVal(skill.formulald, SkillLvl(2), skill.PriceFloats);
+            PlayerInfoMgr.AddCoins(price * (100 - int.Parse(SkillMgr.S.GetValueById(1038).ToString())) / 100);
+        };
         int lvl = SkillLvl(2);
-        Assert.False(Rows[2].btnConfirm.interactable);
-        Rows[2].btnConfirm.onClick.Invoke();
+        shortOfFullPrice();
+        Play.Click(Rows[2].btnConfirm);
         Play.Click(Play.Panel<AdConfirmPanel>(UIID.AdConfirmPanel), "m_BtnCancel");
         Play.Frames(0.5f);
         Assert.Equal(lvl, SkillLvl(2));
 
-        Rows[2].btnConfirm.onClick.Invoke();
+        Play.Click(Rows[2].btnConfirm);
         Play.Field<Toggle>(Play.Panel<AdConfirmPanel>(UIID.AdConfirmPanel), "m_ToggleAlways").isOn = true;
         Play.Click(Play.Panel<AdConfirmPanel>(UIID.AdConfirmPanel), "m_BtnOk");
         Play.Frames(0.5f);
         Assert.Equal(lvl + 1, SkillLvl(2));
         Assert.Equal(1, PlayerPrefs.GetInt("UpgradeNoAdPopUp3365123"));
 
-        Rows[2].btnConfirm.onClick.Invoke();
+        shortOfFullPrice();
+        Play.Click(Rows[2].btnConfirm);
         Assert.Null(UIMgr.S.FindPanel(UIID.AdConfirmPanel));
         Play.Frames(0.5f);
         Assert.Equal(lvl + 2, SkillLvl(2));
