@@ -194,8 +194,8 @@ namespace SydaTia.Game
             effect.AddMissingComponent<ParticleCtrller>().SetMaxTimeUseless();
             effect.transform.SetParent(trs.parent);
 
-            // The source is converted from the gameplay camera to UI space, so src is a world
-            // position while des is local to trs.parent.
+            // The source is converted from the gameplay camera to UI space, so src is a screen
+            // point of that camera while des is local to trs.parent.
             GameExtensions.ScreenPosition2UIPosition(TMonoSingleton<GameCamMgr>.S.gameplayCamera,
                 TMonoSingleton<UIMgr>.S.uiRoot.uiCamera,
                 src, effect.transform);

@@ -88,9 +88,9 @@ namespace SydaTia.Game
 								OnKnifeHit ();
 							}
 						}
-						// Runs every tick while the line is drawn, whether or not a hit occurred.
-						AfterKnifeHit ();
                     }
+					// Runs every tick, drawn or not, so a line put away counts as having left.
+					AfterKnifeHit ();
                 }
             }
         }

@@ -359,9 +359,9 @@ namespace SydaTia.Game
 
         /// <summary>
         /// Rolls 1 to 100 against FishRates. The first fish is taken when the roll is below rate0
-        /// minus skillRate; a later fish i when the roll is above rate[i-1] and at most rate[i]
-        /// plus rate[i-1]. If nothing matches, index 0 is used. Example: rates 60 and 40 with skill
-        /// 0: a roll of 30 gives fish 0, and a roll of 70 gives fish 1.
+        /// minus skillRate; a later fish i when the roll is above the sum of the rates before it
+        /// and at most that sum plus rate[i]. If nothing matches, index 0 is used. Example: rates
+        /// 60, 30 and 10 with skill 0: a roll of 30 gives fish 0, 70 fish 1 and 95 fish 2.
         /// </summary>
         public int RandomFishId(int skillRate)
         {
@@ -372,6 +372,7 @@ namespace SydaTia.Game
             }
             int rate = RandomHelper.Range(1, 101);
             int length = 0;
+            int sum = 0;
 
             for (int i = 0; i < m_MapData.FishRates.Count; i++)
             {
@@ -386,12 +387,13 @@ namespace SydaTia.Game
                 }
                 else
                 {
-                    if (rate > m_MapData.FishRates[i - 1] && rate <= m_MapData.FishRates[i] + m_MapData.FishRates[i - 1])
+                    if (rate > sum && rate <= m_MapData.FishRates[i] + sum)
                     {
                         length = i;
                         break;
                     }
                 }
+                sum += m_MapData.FishRates[i];
             }
 
 

@@ -118,12 +118,11 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Puts uiTrans on the UI point that shows the same screen point as worldPos does through
-        /// worldCam; uiTrans keeps its depth.
+        /// Puts uiTrans on the UI point at screenPos, a screen point of worldCam (WorldToScreenPoint
+        /// gives it for a world point); uiTrans keeps its depth.
         /// </summary>
-        public static void ScreenPosition2UIPosition(Camera worldCam, Camera uiCam, Vector3 worldPos, Transform uiTrans)
+        public static void ScreenPosition2UIPosition(Camera worldCam, Camera uiCam, Vector3 screenPos, Transform uiTrans)
         {
-            Vector3 screenPos = worldCam.WorldToScreenPoint(worldPos);
             Vector3 uiPos = uiCam.ScreenToWorldPoint(screenPos);
             uiTrans.position = new Vector3(uiPos.x, uiPos.y, uiTrans.position.z);
         }

@@ -16,8 +16,8 @@ namespace SydaTia.Game
             set
             {
                 m_FollowPosition = value;
-                GameExtensions.ScreenPosition2UIPosition(TMonoSingleton<GameCamMgr>.S.gameplayCamera,
-                    TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, value, transform);
+                Camera cam = TMonoSingleton<GameCamMgr>.S.gameplayCamera;
+                GameExtensions.ScreenPosition2UIPosition(cam, TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, cam.WorldToScreenPoint(value), transform);
             }
         }
     }

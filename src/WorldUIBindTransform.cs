@@ -14,8 +14,8 @@ namespace SydaTia.Game
         {
             if (followTransform != null)
             {
-                GameExtensions.ScreenPosition2UIPosition(TMonoSingleton<GameCamMgr>.S.gameplayCamera,
-                    TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, followTransform.position, transform);
+                Camera cam = TMonoSingleton<GameCamMgr>.S.gameplayCamera;
+                GameExtensions.ScreenPosition2UIPosition(cam, TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, cam.WorldToScreenPoint(followTransform.position), transform);
             }
         }
     }
