@@ -13,15 +13,14 @@ namespace UnityEngine
     public static class FrameDriver
     {
         static readonly List<GameObject> s_Objects = new List<GameObject>();
-        static readonly HashSet<GameObject> s_ObjectSet = new HashSet<GameObject>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
 
         /// <summary>Library hooks run before Start and Update (input), and after Update (tweens, animation).</summary>
         public static event Action BeforeUpdate;
         public static event Action AfterUpdate;
 
-        internal static void AddRoot(GameObject go) { if (s_ObjectSet.Add(go)) s_Objects.Add(go); }
-        internal static void RemoveRoot(GameObject go) { }
+        /// <summary>Every scene object, from its making until it is destroyed.</summary>
+        internal static void Track(GameObject go) { s_Objects.Add(go); }
         internal static IEnumerable<GameObject> SceneObjects()
         {
             for (int i = 0; i < s_Objects.Count; i++)
@@ -93,7 +92,6 @@ namespace UnityEngine
                 foreach (var obj in list) DestroyNow(obj);
             }
             s_Objects.RemoveAll(go => go.m_Destroyed);
-            s_ObjectSet.RemoveWhere(go => go.m_Destroyed);
         }
 
         static void DestroyNow(Object obj)

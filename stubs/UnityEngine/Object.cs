@@ -141,7 +141,7 @@ namespace UnityEngine
             m_Transform = new RectTransform();
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
-            if (!asset) FrameDriver.AddRoot(this);
+            if (!asset) FrameDriver.Track(this);
         }
 
         public Transform transform { get { return m_Transform; } }

@@ -46,13 +46,10 @@ namespace UnityEngine
         {
             bool prefab = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
             string key = (prefab ? "" : type.FullName) + ":" + path;
-            if (s_Assets.TryGetValue(key, out var cached) && cached)
-                return cached is GameObject g && typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : cached;
-            string name = path.Substring(path.LastIndexOf('/') + 1);
-            Object asset;
-            if (prefab)
+            if (!s_Assets.TryGetValue(key, out var asset) || !asset)
             {
-                var artType = type == typeof(Object) ? ArtTypeOf(name) : null;
+                string name = path.Substring(path.LastIndexOf('/') + 1);
+                var artType = !prefab ? type : type == typeof(Object) ? ArtTypeOf(name) : null;
                 if (artType != null) asset = NewArt(artType, name);
                 else
                 {
@@ -60,10 +57,9 @@ namespace UnityEngine
                     if (TypesByName.TryGetValue(name, out var cls) && typeof(MonoBehaviour).IsAssignableFrom(cls)) go.AddComponent(cls);
                     asset = go;
                 }
+                s_Assets[key] = asset;
             }
-            else asset = NewArt(type, name);
-            s_Assets[key] = asset;
-            return asset is GameObject o && typeof(Component).IsAssignableFrom(type) ? o.GetComponent(type) : asset;
+            return asset is GameObject g && typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : asset;
         }
 
         static Type ArtTypeOf(string name)
@@ -125,19 +121,18 @@ namespace UnityEngine
             {
                 var ft = f.FieldType;
                 if (f.GetValue(c) != null) continue;
-                if (ft.IsArray && IsSceneRef(ft.GetElementType()))
+                var element = ft.IsArray ? ft.GetElementType()
+                    : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                if (element != null && IsSceneRef(element))
                 {
-                    var arr = Array.CreateInstance(ft.GetElementType(), ArrayLength);
+                    IList items = ft.IsArray ? Array.CreateInstance(element, ArrayLength) : (IList)Activator.CreateInstance(ft);
                     var holder = AddChild(c.transform, f.Name);
-                    for (int i = 0; i < ArrayLength; i++) arr.SetValue(BlankRef(holder, i.ToString(), ft.GetElementType()), i);
-                    f.SetValue(c, arr);
-                }
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneRef(ft.GetGenericArguments()[0]))
-                {
-                    var list = (IList)Activator.CreateInstance(ft);
-                    var holder = AddChild(c.transform, f.Name);
-                    for (int i = 0; i < ArrayLength; i++) list.Add(BlankRef(holder, i.ToString(), ft.GetGenericArguments()[0]));
-                    f.SetValue(c, list);
+                    for (int i = 0; i < ArrayLength; i++)
+                    {
+                        var blank = BlankRef(holder, i.ToString(), element);
+                        if (ft.IsArray) items[i] = blank; else items.Add(blank);
+                    }
+                    f.SetValue(c, items);
                 }
                 else if (IsSceneRef(ft)) f.SetValue(c, BlankRef(c.transform, f.Name, ft));
                 else if (typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(c, NewArt(ft, f.Name));

@@ -52,10 +52,8 @@ namespace UnityEngine
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             bool wasActive = m_GameObject.activeInHierarchy;
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
-            else FrameDriver.RemoveRoot(m_GameObject);
             m_Parent = p;
             if (p != null) p.m_Children.Add(this);
-            else FrameDriver.AddRoot(m_GameObject);
             if (worldPositionStays)
             {
                 position = pos; rotation = rot;
