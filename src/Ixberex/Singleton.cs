@@ -106,8 +106,7 @@ namespace Ixberex
                 obj.transform.SetParent(parent, false);
             }
 
-            T com = obj.GetComponent<T>();
-            return com != null ? com : obj.AddComponent<T>();
+            return obj.AddMissingComponent<T>();
         }
 
         private static Transform FindRoot(string name)
