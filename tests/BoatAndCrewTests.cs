@@ -16,11 +16,10 @@ public class BoatAndCrewTests
     internal static GamingPanel Gaming { get { return Play.Panel<GamingPanel>(UIID.GamingPanel); } }
     internal static GamingScrollGroup Scroll { get { return Play.Field<GamingScrollGroup>(Gaming, "m_ScrollGroup"); } }
     internal static List<GamingUpgradePrefab> Rows { get { return Play.Field<List<GamingUpgradePrefab>>(Scroll, "m_Rows"); } }
-    static GamingBottomBtn Bottom(int i) { return Play.Field<GamingBottomBtn[]>(Gaming, "m_bottomBtns")[i]; }
-    static bool Red(int i) { return Play.Field<Image>(Play.Field<RedPoint>(Bottom(i), "m_RedPoint"), "m_RedPoint").gameObject.activeSelf; }
+    static bool Red(string button) { return Play.Field<Image>(Play.Field<RedPoint>(Play.Bottom(button), "m_RedPoint"), "m_RedPoint").gameObject.activeSelf; }
     static int SkillLvl(int id) { return Play.Data.coreData.GetCoreEffData(id).effLvl; }
     static void Spend() { PlayerInfoMgr.AddCoins(-Play.Coins); PlayerInfoMgr.AddGems(-Play.Gems); }
-    static void CloseScroll() { if (Scroll.gameObject.activeSelf) Gaming.OnClickItem(); if (Scroll.gameObject.activeSelf) Gaming.OnClickItem(); }
+    static void CloseScroll() { if (Scroll.gameObject.activeSelf) Play.TapBottom("Item"); if (Scroll.gameObject.activeSelf) Play.TapBottom("Item"); }
 
     /// <summary>Keeps only the given crew members on the save (a start as the test needs it).</summary>
     static void KeepCrew(params int[] ids)
@@ -45,26 +44,33 @@ public class BoatAndCrewTests
     public void TheBottomBarOpensTheListsTheMapTheShopAndTheUpgradePanel()
     {
         CloseScroll();
-        Gaming.OnClickBoat();
+        Assert.Equal(new[] { "Crew", "Boat", "Item", "Map", "Shop" }, Play.Field<GamingBottomBtn[]>(Gaming, "m_bottomBtns").Select(b => b.name));
+        Play.TapBottom("Boat");
         Assert.Equal(1 + Play.Data.coreData.lstEffDatas.Count, Rows.Count);
         Assert.Equal("Lv." + ((int)Play.Data.coreData.coreLvl + 1), Rows[0].levelText.text);
-        Gaming.OnClickCrew();
+        Play.TapBottom("Boat");
+        Assert.False(Scroll.gameObject.activeSelf);
+        Play.TapBottom("Crew");
         Assert.Equal(TDCrewTable.count, Rows.Count);
-        Gaming.OnClickItem();
+        Play.TapBottom("Crew");
+        Assert.False(Scroll.gameObject.activeSelf);
+        Play.TapBottom("Item");
         Assert.Equal(TDEquipmentTable.count, Rows.Count);
         Assert.True(Play.Field<UpgradeEquipGroup>(Scroll, "m_EquipGroup").gameObject.activeSelf);
-        Gaming.OnClickItem();
+        Play.TapBottom("Item");
         Assert.False(Scroll.gameObject.activeSelf);
 
-        Gaming.OnClickMap();
+        Play.TapBottom("Map");
         Play.Frames(0.5f);
         Play.Click(Play.Panel<CompassPanel>(UIID.CompassPanel), "m_BtnBack");
-        Gaming.OnClickShop();
         Play.Frames(0.5f);
+        Play.TapBottom("Shop");
+        Play.Frames(0.5f);
+        Assert.Equal(8, Play.Field<BaseBonusItem[]>(Play.Panel<BonusPanel>(UIID.BonusPanel), "m_BounsItems").Length);
         Play.Click(Play.Panel<BonusPanel>(UIID.BonusPanel), "m_BtnBack");
         Play.Frames(0.5f);
         Assert.Null(UIMgr.S.FindPanel(UIID.BonusPanel));
-        Assert.True(Bottom(0).gameObject.activeSelf);
+        Assert.True(Play.Bottom("Crew").gameObject.activeSelf);
 
         // The upgrade panel's crew button switches it from the boat list to the crew list.
         UIMgr.S.OpenPanel(UIID.UpgradePanel, UpgradePanel.UpgradeState.Boat);
@@ -84,7 +90,7 @@ public class BoatAndCrewTests
         using var quiet = Play.NoCat();
         Play.Data.coreData.coreLvl = 0;
         CloseScroll();
-        Gaming.OnClickBoat();
+        Play.TapBottom("Boat");
         var bird = Play.Field<List<TimeCreater>>(BoatMgr.S, "m_creaters").OfType<BirdCreater>().First();
         while (Play.Field<float>(bird, "m_CalcTimer") > 36f) Play.Frames(1f);
         Spend();
@@ -111,7 +117,7 @@ public class BoatAndCrewTests
         EventSystem.S.Send(EventID.OnCoreItemLevelUp);
         var before = SkillMgr.S.GetValueById(1021);
         CloseScroll();
-        Gaming.OnClickBoat();
+        Play.TapBottom("Boat");
         Spend();
         PlayerInfoMgr.AddCoins(100);
         Assert.Equal("$100", Rows[1].priceText.text);
@@ -149,10 +155,10 @@ public class BoatAndCrewTests
         Spend();
         var before = SkillMgr.S.GetValueById(1021);
         PlayerInfoMgr.AddGems(TDCrewTable.GetData(2).unlock);
-        Assert.True(Bottom(0).ThroughButton.gameObject.activeSelf);
-        Assert.Equal("30", Play.Field<Text>(Bottom(0).ThroughButton, "m_PriceText").text);
+        Assert.True(Play.Bottom("Crew").ThroughButton.gameObject.activeSelf);
+        Assert.Equal("30", Play.Field<Text>(Play.Bottom("Crew").ThroughButton, "m_PriceText").text);
 
-        Gaming.OnClickThroughCrew();
+        Play.Click(Play.Bottom("Crew").ThroughButton.Button);
 
         Assert.Equal(new BigInteger(0), Play.Gems);
         Assert.Equal(1, CrewMgr.S.GetCrewInfoById(2).level);
@@ -175,7 +181,7 @@ public class BoatAndCrewTests
         if (CrewMgr.S.GetCrewInfoById(4) == null) CrewMgr.S.GetCrewById(4);
         UIMgr.S.ClosePanelAsUIID(UIID.CrewPanel);
         CloseScroll();
-        Gaming.OnClickBoat();
+        Play.TapBottom("Boat");
         var skill = TDCarrierSkillTable.GetData(2);
         Action shortOfFullPrice = () =>
         {
@@ -211,7 +217,7 @@ public class BoatAndCrewTests
     {
         KeepCrew(1);
         CloseScroll();
-        Gaming.OnClickCrew();
+        Play.TapBottom("Crew");
         Spend();
         PlayerInfoMgr.AddGems(60 + 20);
         var crit = SkillMgr.S.GetValueById(1039);
@@ -242,24 +248,24 @@ public class BoatAndCrewTests
         CloseScroll();
         Spend();
         Gaming.OnClickThroughBoat();
-        Assert.False(Bottom(1).ThroughButton.gameObject.activeSelf);
-        Assert.False(Red(1));
-        Assert.False(Red(0));
+        Assert.False(Play.Bottom("Boat").ThroughButton.gameObject.activeSelf);
+        Assert.False(Red("Boat"));
+        Assert.False(Red("Crew"));
 
         PlayerInfoMgr.AddCoins(500);
-        Assert.True(Red(1));
-        Assert.True(Bottom(1).ThroughButton.gameObject.activeSelf);
-        Assert.Equal("500", Play.Field<Text>(Bottom(1).ThroughButton, "m_PriceText").text);
-        Gaming.OnClickThroughBoat();
+        Assert.True(Red("Boat"));
+        Assert.True(Play.Bottom("Boat").ThroughButton.gameObject.activeSelf);
+        Assert.Equal("500", Play.Field<Text>(Play.Bottom("Boat").ThroughButton, "m_PriceText").text);
+        Play.Click(Play.Bottom("Boat").ThroughButton.Button);
         Assert.Equal(1, (int)Play.Data.coreData.coreLvl);
         Assert.Equal(new BigInteger(0), Play.Coins);
 
         PlayerInfoMgr.AddGems(1000);
-        Assert.True(Red(0));
+        Assert.True(Red("Crew"));
         // With the list open the one-tap hides.
-        Gaming.OnClickBoat();
+        Play.TapBottom("Boat");
         PlayerInfoMgr.AddCoins(1);
-        Assert.False(Bottom(1).ThroughButton.gameObject.activeSelf);
+        Assert.False(Play.Bottom("Boat").ThroughButton.gameObject.activeSelf);
         CloseScroll();
     }
 
@@ -273,14 +279,14 @@ public class BoatAndCrewTests
         PlayerInfoMgr.AddCoins(499);
         PlayerInfoMgr.AddGems(7);
         var crewLevel = CrewMgr.S.GetCrewInfoById(1).level;
-        Gaming.OnClickBoat();
+        Play.TapBottom("Boat");
         Assert.False(Rows[0].btnConfirm.interactable);
 
         int refused = Refusals(() =>
         {
             Rows[0].btnConfirm.onClick.Invoke();
             Gaming.OnClickThroughCrew();
-            Gaming.OnClickCrew();
+            Play.TapBottom("Crew");
             Assert.False(Rows[0].btnConfirm.interactable);
             Rows[0].btnConfirm.onClick.Invoke();
         });

@@ -31,7 +31,7 @@ public class EquipmentTests
         info.level = level;
         Play.Data.equipData.AddPiece(id, pieces - info.ownPiece);
         PlayerInfoMgr.AddGems(-Play.Gems);
-        if (!Scroll.gameObject.activeSelf || !Rows[0].equipRoot.activeSelf) Gaming.OnClickItem();
+        if (!Scroll.gameObject.activeSelf || !Rows[0].equipRoot.activeSelf) Play.TapBottom("Item");
         return info;
     }
 
@@ -39,15 +39,16 @@ public class EquipmentTests
     {
         Play.Click(panel, button);
         Play.Frames(0.5f);
-        if (Scroll.gameObject.activeSelf) Gaming.OnClickItem();
+        if (Scroll.gameObject.activeSelf) Play.TapBottom("Item");
     }
 
     [Fact]
     public void AShopChestOpensABoxThatRevealsItsPiecesOneByOne()
     {
-        var shop = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("BoxItem")).GetComponent<BoxItem>();
-        shop.OnInit();
-        var chest = Play.Field<BoxItemPrefeb[]>(shop, "m_Boxes")[0];
+        Play.TapBottom("Shop");
+        Play.Frames(0.3f);
+        var shop = Play.Panel<BonusPanel>(UIID.BonusPanel);
+        var chest = Play.Field<BoxItemPrefeb[]>(shop.GetComponentInChildren<BoxItem>(), "m_Boxes")[0];
         Assert.Equal("60", Play.Field<Text>(chest, "m_PriceText").text);
         PlayerInfoMgr.AddGems(-Play.Gems + 70);
         int pieces = Pieces;
@@ -67,8 +68,8 @@ public class EquipmentTests
         Play.Click(box, "m_BtnCloseMask");
         Play.Frames(0.5f);
         Assert.Null(UIMgr.S.FindPanel(UIID.EquipBoxPanel));
-        shop.BeforeDestroy();
-        UnityEngine.Object.Destroy(shop.gameObject);
+        Play.Click(shop, "m_BtnBack");
+        Play.Frames(0.5f);
     }
 
     [Fact]
@@ -129,7 +130,7 @@ public class EquipmentTests
         Assert.Equal(new BigInteger(0), SkillMgr.S.GetValueById(1028));
         Assert.Equal("equip_icon_1", HudIcon(0).sprite.name);
         Start(1, 1, 0);
-        Gaming.OnClickItem();
+        Play.TapBottom("Item");
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public class ProgressTests
 
     static CompassPanel OpenCompass()
     {
-        Gaming.OnClickMap();
+        Play.TapBottom("Map");
         Play.Frames(0.3f);
         return Play.Panel<CompassPanel>(UIID.CompassPanel);
     }

@@ -148,7 +148,7 @@ public class RewardTests
         Assert.Equal(gems, Play.Gems);
         Play.Frames(0.5f);
         CloseEquipBox();
-        Assert.Equal(gems + 60, Play.Gems);
+        Assert.Equal(gems + 10, Play.Gems);
         CloseItems("Day 5");
         Assert.Null(UIMgr.S.FindPanel(UIID.SignPanel));
     }
@@ -159,13 +159,16 @@ public class RewardTests
         NewSignDay(6);
         var days = OpenSign();
         Assert.Equal(new[] { true, false, false, false, false, false, false }, days.Select(d => d.BgButton.interactable));
+        // Each day shows as many reward slots as it has rewards.
+        Assert.Equal(Enumerable.Range(1, 7).Select(id => TDSignTable.GetData(id).Rewards.Count), days.Select(d => Play.Field<Text[]>(d, "m_RewardText").Length));
+        Assert.Equal("X20", Play.Field<Text[]>(days[6], "m_RewardText")[2].text);
         var gems = Play.Gems;
         Play.Click(days[0].BgButton);
-        Assert.Equal(gems + 35, Play.Gems);
+        Assert.Equal(gems + 5, Play.Gems);
         CloseItems("Day 1");
         Assert.All(OpenSign(), d => Assert.False(d.BgButton.interactable));
         Close(Play.Panel<SignPanel>(UIID.SignPanel), "m_CloseBtn");
-        Assert.Equal(gems + 35, Play.Gems);
+        Assert.Equal(gems + 5, Play.Gems);
     }
 
     static BigInteger CatchCoins(int fishId)

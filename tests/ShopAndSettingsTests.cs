@@ -12,24 +12,10 @@ public class ShopAndSettingsTests
     readonly GameFixture m_Game;
     public ShopAndSettingsTests(GameFixture game) { m_Game = game; }
 
-    static readonly Type[] SHOP_ITEMS =
-    {
-        typeof(DailyGiftItem), typeof(BoostsItem), typeof(BoxItem), typeof(RandomCrewItem),
-        typeof(CountDownItem), typeof(GemsItem), typeof(LegendBoxItem), typeof(SpecialOfferItem),
-    };
-
-    /// <summary>
-    /// The shop's items are scene data: put them on the shop prefab as its scene would, then open
-    /// the shop from the bottom bar.
-    /// </summary>
+    /// <summary>The player taps the bottom bar's Shop button.</summary>
     static BonusPanel OpenShop()
     {
-        var prefab = Resources.Load<GameObject>(string.Format(PanelData.PREFIX_PATH, "GamePanel/BonusPanel"));
-        var items = typeof(BonusPanel).GetField("m_BounsItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        var shop = prefab.GetComponent<BonusPanel>();
-        if (!(((BaseBonusItem[])items.GetValue(shop))[0] is DailyGiftItem))
-            items.SetValue(shop, SHOP_ITEMS.Select(t => (BaseBonusItem)prefab.transform.Find("Items/" + t.Name).gameObject.AddComponent(t)).ToArray());
-        Play.Panel<GamingPanel>(UIID.GamingPanel).OnClickShop();
+        Play.TapBottom("Shop");
         Play.Frames(0.3f);
         return Play.Panel<BonusPanel>(UIID.BonusPanel);
     }
@@ -50,6 +36,8 @@ public class ShopAndSettingsTests
         Play.Data.lastDailyGiftTimeString = "0";
         var shop = OpenShop();
         Play.Frames(1f);
+        Assert.Equal(new[] { typeof(DailyGiftItem), typeof(BoostsItem), typeof(BoxItem), typeof(RandomCrewItem), typeof(CountDownItem), typeof(GemsItem), typeof(LegendBoxItem), typeof(SpecialOfferItem) },
+            Play.Field<BaseBonusItem[]>(shop, "m_BounsItems").Select(i => i.GetType()));
 
         var gems = Play.Gems;
         var daily = Item<DailyGiftItem>(shop);
@@ -59,23 +47,33 @@ public class ShopAndSettingsTests
         Assert.False(Play.Field<Button>(daily, "m_DailyButton").interactable);
         Assert.StartsWith("Next gift in", Play.Field<Text>(daily, "m_LastTimeText").text);
 
-        PlayerInfoMgr.AddGems(200);
+        PlayerInfoMgr.AddGems(-Play.Gems + 7);
         var boosts = Play.Field<BoostItemPrefeb[]>(Item<BoostsItem>(shop), "m_Items");
-        gems = Play.Gems;
+        Assert.Equal(3, boosts.Length);
         var coins = Play.Coins;
         Play.Click(boosts[1], "m_BoostButton");
-        Assert.Equal(gems - 5, Play.Gems);
+        Assert.Equal(new BigInteger(2), Play.Gems);
         Assert.True(Play.Coins > coins);
+        coins = Play.Coins;
+        Play.Click(boosts[1], "m_BoostButton");
+        Assert.Equal(new BigInteger(2), Play.Gems);
+        Assert.True(Play.Coins <= coins + 100);
+        Assert.True(m_Game.Logged("[FloatMessage] Not enough gems"));
+
+        PlayerInfoMgr.AddGems(200);
+        gems = Play.Gems;
         int golden = 0;
         OnEvent onGolden = (key, param) => golden++;
         EventSystem.S.Register(EventID.OnGoldTimeStart, onGolden);
         Play.Click(boosts[0], "m_BoostButton");
         EventSystem.S.UnRegister(EventID.OnGoldTimeStart, onGolden);
         Assert.Equal(1, golden);
-        Assert.Equal(gems - 10, Play.Gems);
+        Assert.Equal(gems - 5, Play.Gems);
 
         gems = Play.Gems;
-        var chest = Play.Field<BoxItemPrefeb[]>(Item<BoxItem>(shop), "m_Boxes")[0];
+        var chests = Play.Field<BoxItemPrefeb[]>(Item<BoxItem>(shop), "m_Boxes");
+        Assert.Equal(3, chests.Length);
+        var chest = chests[0];
         Play.Click(chest, "m_BuyButton");
         Assert.Equal(gems - TDEquipBoxTable.GetData(2).price, Play.Gems);
         Assert.NotNull(UIMgr.S.FindPanel(UIID.EquipBoxPanel));
@@ -101,14 +99,10 @@ public class ShopAndSettingsTests
     {
         var shop = OpenShop();
         PlayerInfoMgr.AddGems(-Play.Gems + 4);
-        var coins = Play.Coins;
         var boosts = Play.Field<BoostItemPrefeb[]>(Item<BoostsItem>(shop), "m_Items");
-        Play.Click(boosts[1], "m_BoostButton");
         Play.Click(Play.Field<BoxItemPrefeb[]>(Item<BoxItem>(shop), "m_Boxes")[0], "m_BuyButton");
         Assert.Equal(new BigInteger(4), Play.Gems);
-        Assert.True(Play.Coins <= coins + 100);
         Assert.Null(UIMgr.S.FindPanel(UIID.EquipBoxPanel));
-        Assert.True(m_Game.Logged("[FloatMessage] Not enough gems"));
 
         PlayerInfoMgr.AddGems(20);
         if (!FishMgr.S.IsBossing)
@@ -127,7 +121,9 @@ public class ShopAndSettingsTests
     public void AGemPackGivesNoGemsWhileBillingIsUnpaidAndThePacksGemsOnceTheTestPaysForIt()
     {
         var shop = OpenShop();
-        var pack = Play.Field<GemsItemPrefeb[]>(Item<GemsItem>(shop), "m_Purchases")[0];
+        var packs = Play.Field<GemsItemPrefeb[]>(Item<GemsItem>(shop), "m_Purchases");
+        Assert.Equal(new[] { "$0.99", "$1.99", "$4.99", "$9.99" }, packs.Select(p => Play.Field<Text>(p, "m_PriceText").text));
+        var pack = packs[0];
         var gems = Play.Gems;
         Play.Click(pack, "m_BuyButton");
         Assert.Equal(gems, Play.Gems);
@@ -137,6 +133,14 @@ public class ShopAndSettingsTests
         try { Play.Click(pack, "m_BuyButton"); }
         finally { PurchaseMgr.S.SetPaidForTest(false); }
         Assert.Equal(gems + TDPurchaseTable.GetData("p1").itemNum, Play.Gems);
+
+        // The legend box and the special offer show the products their day drew.
+        var legend = TDPurchaseTable.GetData("p" + PlayerPrefs.GetInt("lengendbox454", 5));
+        Assert.InRange(int.Parse(legend.id.Substring(1)), 5, 7);
+        Assert.Equal(legend.price, Play.Field<Text>(Item<LegendBoxItem>(shop), "m_PriceText").text);
+        var offer = TDPurchaseTable.GetData("p" + PlayerPrefs.GetInt("specialoffer368653", 9));
+        Assert.InRange(int.Parse(offer.id.Substring(1)), 8, 10);
+        Assert.Equal("+" + offer.itemNum, Play.Field<Text>(Item<SpecialOfferItem>(shop), "m_GemText").text);
         CloseShop(shop);
     }
 
@@ -180,8 +184,9 @@ public class ShopAndSettingsTests
         LevelMgr.S.SwitchLevel(false);
         Play.Frames(8f);
         Assert.True(Play.Data.nowLevel >= 2);
-        var rate = Play.Panel<RatePanel>(UIID.RatePanel);
-        Play.Field<Toggle[]>(rate, "m_StarToggles")[4].isOn = true;
+        var stars = Play.Field<Toggle[]>(Play.Panel<RatePanel>(UIID.RatePanel), "m_StarToggles");
+        Assert.Equal(5, stars.Length);
+        stars[4].isOn = true;
         Assert.True(m_Game.Logged("[SDK stand-in] SocialMgr.OpenMarketRatePage"));
         Play.Frames(0.5f);
         Assert.Null(UIMgr.S.FindPanel(UIID.RatePanel));

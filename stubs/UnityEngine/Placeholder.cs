@@ -8,6 +8,11 @@
 //  - When a component is added to a placeholder, each serialized (or public) field of a component
 //    or GameObject type that is still null gets a blank child named after the field; an array or
 //    list gets ArrayLength elements named "0", "1", ...; art fields get blank assets.
+//  - Where the scene's list decides what the game offers (the bottom buttons, the shop's items, how
+//    many boosts, chests, packs, stars or reward slots), Bin/Config/PrefabLayout.txt names its
+//    children in order instead: a header line, then one line a field with the object's path from
+//    its prefab, the field, and the children's names. A child named after a class of the list's
+//    element type carries that class.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +26,7 @@ namespace UnityEngine
         public const int ArrayLength = 7;
         static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
         static Dictionary<string, Type> s_TypesByName;
+        static Dictionary<string, string[]> s_Layouts;
 
         static Dictionary<string, Type> TypesByName
         {
@@ -125,11 +131,12 @@ namespace UnityEngine
                     : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
                 if (element != null && IsSceneRef(element))
                 {
-                    IList items = ft.IsArray ? Array.CreateInstance(element, ArrayLength) : (IList)Activator.CreateInstance(ft);
+                    var names = LayoutOf(c.transform, f.Name) ?? Enumerable.Range(0, ArrayLength).Select(i => i.ToString()).ToArray();
+                    IList items = ft.IsArray ? Array.CreateInstance(element, names.Length) : (IList)Activator.CreateInstance(ft);
                     var holder = AddChild(c.transform, f.Name);
-                    for (int i = 0; i < ArrayLength; i++)
+                    for (int i = 0; i < names.Length; i++)
                     {
-                        var blank = BlankRef(holder, i.ToString(), element);
+                        var blank = BlankRef(holder, names[i], TypesByName.TryGetValue(names[i], out var cls) && element.IsAssignableFrom(cls) ? cls : element);
                         if (ft.IsArray) items[i] = blank; else items.Add(blank);
                     }
                     f.SetValue(c, items);
@@ -137,6 +144,22 @@ namespace UnityEngine
                 else if (IsSceneRef(ft)) f.SetValue(c, BlankRef(c.transform, f.Name, ft));
                 else if (typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(c, NewArt(ft, f.Name));
             }
+        }
+
+        static string[] LayoutOf(Transform t, string field)
+        {
+            if (s_Layouts == null)
+            {
+                s_Layouts = new Dictionary<string, string[]>();
+                foreach (var line in Resources.Load<TextAsset>("Bin/Config/PrefabLayout").text.Split('\n').Skip(1))
+                {
+                    var cells = line.TrimEnd('\r').Split('\t');
+                    if (cells.Length == 3) s_Layouts[cells[0] + "." + cells[1]] = cells[2].Split(' ');
+                }
+            }
+            string path = t.name;
+            for (var p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
+            return s_Layouts.TryGetValue(path + "." + field, out var names) ? names : null;
         }
 
         static bool IsSceneRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
