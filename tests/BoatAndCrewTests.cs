@@ -64,12 +64,9 @@ public class BoatAndCrewTests
         Play.Frames(0.5f);
         Play.Click(Play.Panel<CompassPanel>(UIID.CompassPanel), "m_BtnBack");
         Play.Frames(0.5f);
-        Play.TapBottom("Shop");
-        Play.Frames(0.5f);
-        Assert.Equal(8, Play.Field<BaseBonusItem[]>(Play.Panel<BonusPanel>(UIID.BonusPanel), "m_BounsItems").Length);
-        Play.Click(Play.Panel<BonusPanel>(UIID.BonusPanel), "m_BtnBack");
-        Play.Frames(0.5f);
-        Assert.Null(UIMgr.S.FindPanel(UIID.BonusPanel));
+        var shop = Play.OpenShop();
+        Assert.Equal(8, Play.Field<BaseBonusItem[]>(shop, "m_BounsItems").Length);
+        Play.CloseShop(shop);
         Assert.True(Play.Bottom("Crew").gameObject.activeSelf);
 
         // The upgrade panel's crew button switches it from the boat list to the crew list.

@@ -45,9 +45,7 @@ public class EquipmentTests
     [Fact]
     public void AShopChestOpensABoxThatRevealsItsPiecesOneByOne()
     {
-        Play.TapBottom("Shop");
-        Play.Frames(0.3f);
-        var shop = Play.Panel<BonusPanel>(UIID.BonusPanel);
+        var shop = Play.OpenShop();
         var chest = Play.Field<BoxItemPrefeb[]>(shop.GetComponentInChildren<BoxItem>(), "m_Boxes")[0];
         Assert.Equal("60", Play.Field<Text>(chest, "m_PriceText").text);
         PlayerInfoMgr.AddGems(-Play.Gems + 70);
@@ -68,8 +66,7 @@ public class EquipmentTests
         Play.Click(box, "m_BtnCloseMask");
         Play.Frames(0.5f);
         Assert.Null(UIMgr.S.FindPanel(UIID.EquipBoxPanel));
-        Play.Click(shop, "m_BtnBack");
-        Play.Frames(0.5f);
+        Play.CloseShop(shop);
     }
 
     [Fact]

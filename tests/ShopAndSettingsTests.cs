@@ -12,29 +12,14 @@ public class ShopAndSettingsTests
     readonly GameFixture m_Game;
     public ShopAndSettingsTests(GameFixture game) { m_Game = game; }
 
-    /// <summary>The player taps the bottom bar's Shop button.</summary>
-    static BonusPanel OpenShop()
-    {
-        Play.TapBottom("Shop");
-        Play.Frames(0.3f);
-        return Play.Panel<BonusPanel>(UIID.BonusPanel);
-    }
-
     static T Item<T>(BonusPanel shop) where T : BaseBonusItem { return shop.GetComponentsInChildren<T>()[0]; }
-
-    static void CloseShop(BonusPanel shop)
-    {
-        Play.Click(shop, "m_BtnBack");
-        Play.Frames(0.5f);
-        Assert.Null(UIMgr.S.FindPanel(UIID.BonusPanel));
-    }
 
     [Fact]
     public void TheShopGivesTheDailyGiftBoostsChestsAndCrewForGems()
     {
         using var quiet = Play.NoCat();
         Play.Data.lastDailyGiftTimeString = "0";
-        var shop = OpenShop();
+        var shop = Play.OpenShop();
         Play.Frames(1f);
         Assert.Equal(new[] { typeof(DailyGiftItem), typeof(BoostsItem), typeof(BoxItem), typeof(RandomCrewItem), typeof(CountDownItem), typeof(GemsItem), typeof(LegendBoxItem), typeof(SpecialOfferItem) },
             Play.Field<BaseBonusItem[]>(shop, "m_BounsItems").Select(i => i.GetType()));
@@ -91,13 +76,13 @@ public class ShopAndSettingsTests
             UIMgr.S.ClosePanelAsUIID(UIID.CrewPanel);
         }
 
-        CloseShop(shop);
+        Play.CloseShop(shop);
     }
 
     [Fact]
     public void ABoostOrChestWithTooFewGemsIsRefusedAndTheBossBoostWhileABossSwims()
     {
-        var shop = OpenShop();
+        var shop = Play.OpenShop();
         PlayerInfoMgr.AddGems(-Play.Gems + 4);
         var boosts = Play.Field<BoostItemPrefeb[]>(Item<BoostsItem>(shop), "m_Items");
         Play.Click(Play.Field<BoxItemPrefeb[]>(Item<BoxItem>(shop), "m_Boxes")[0], "m_BuyButton");
@@ -114,13 +99,13 @@ public class ShopAndSettingsTests
         var gems = Play.Gems;
         Play.Click(boosts[2], "m_BoostButton");
         Assert.Equal(gems, Play.Gems);
-        CloseShop(shop);
+        Play.CloseShop(shop);
     }
 
     [Fact]
     public void AGemPackGivesNoGemsWhileBillingIsUnpaidAndThePacksGemsOnceTheTestPaysForIt()
     {
-        var shop = OpenShop();
+        var shop = Play.OpenShop();
         var packs = Play.Field<GemsItemPrefeb[]>(Item<GemsItem>(shop), "m_Purchases");
         Assert.Equal(new[] { "$0.99", "$1.99", "$4.99", "$9.99" }, packs.Select(p => Play.Field<Text>(p, "m_PriceText").text));
         var pack = packs[0];
@@ -141,7 +126,7 @@ public class ShopAndSettingsTests
         var offer = TDPurchaseTable.GetData("p" + PlayerPrefs.GetInt("specialoffer368653", 9));
         Assert.InRange(int.Parse(offer.id.Substring(1)), 8, 10);
         Assert.Equal("+" + offer.itemNum, Play.Field<Text>(Item<SpecialOfferItem>(shop), "m_GemText").text);
-        CloseShop(shop);
+        Play.CloseShop(shop);
     }
 
     [Fact]
