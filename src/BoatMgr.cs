@@ -133,7 +133,8 @@ namespace SydaTia.Game
         /// </summary>
         public void OpenAutoFish()
         {
-            // The new spawner starts a fresh countdown.
+            // The new spawner starts a fresh countdown and takes the place of one still running.
+            CloseAutoFish();
             m_AutoFishCreater = new AutoFishCreater(5f);
             m_creaters.Add(m_AutoFishCreater);
         }

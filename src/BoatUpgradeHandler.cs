@@ -19,6 +19,9 @@ namespace SydaTia.Game
             if (conf != null)
             {
                 BigInteger price = new BigInteger(conf.unlock);
+                // The same cost discount the row shows.
+                float discount = (100 - float.Parse(TSingleton<SkillMgr>.S.GetValueById((int)SkillCoreData.DicountCost).ToString())) / 100;
+                price = price * ((int)(discount * 100)) / 100;
                 if (PlayerInfoMgr.AddCoins(-1 * price))
                 {
                     Ixberex.TMonoSingleton<Ixberex.DataAnalysisMgr>.S.CustomEvent("UpgradeCarrier", DataClassHandler<GameData>.data.coreData.coreLvl.ToString());

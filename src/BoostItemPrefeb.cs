@@ -33,8 +33,8 @@ namespace SydaTia.Game {
 
         void UpdateUI() {
             m_PriceText.text = m_Price.ToString();
-            m_DescText.text = TDLanguageTable.Get(string.Format("Boosts_{0}", m_Index));
-            m_TitleText.text = TDLanguageTable.Get(string.Format("Boosts_{0}_Des", m_Index));
+            m_DescText.text = TDLanguageTable.Get(string.Format("Boosts_{0}_Des", m_Index));
+            m_TitleText.text = TDLanguageTable.Get(string.Format("Boosts_{0}", m_Index));
         }
 
         void OnClickBoost() {

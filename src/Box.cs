@@ -79,11 +79,10 @@ namespace SydaTia.Game
                         // Value is based on the last fish in the map's list. An empty FishIDs list
                         // throws here.
                         var fishData = TDFishTable.GetData(mapData.FishIDs[mapData.FishIDs.Count - 1]);
-                        // Example: skills 1028 = 30 and 1035 = 20 give 1.5. The int cast makes
-                        // that 1, so the value is FishVal × 100. At 200% the value is FishVal ×
-                        // 300.
+                        // Example: skills 1028 = 30 and 1035 = 20 give 1.5, so the value is
+                        // FishVal × 150. At 200% the value is FishVal × 300.
                         float coinRate = (100f + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1028).ToString()) + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1035).ToString())) / 100f;
-                        tmpData = new BoxTmpData(type, fishData == null ? (BigInteger)0 : fishData.FishVal * (BigInteger)100 * (BigInteger)(int)coinRate);
+                        tmpData = new BoxTmpData(type, fishData == null ? (BigInteger)0 : fishData.FishVal * (BigInteger)Mathf.RoundToInt(100 * coinRate));
                     }
                     break;
                 case BoxTypeEnum.Gem:

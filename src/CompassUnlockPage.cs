@@ -49,9 +49,9 @@ namespace SydaTia.Game
                 return;
             }
 
-            // The charge is the full table price, while the label and button state use the
-            // discounted GetCost. AddCoins returning false means nothing is bought.
-            if(PlayerInfoMgr.AddCoins(-new BigInteger(m_Data.unlock)))
+            // The charge is the discounted GetCost that the label and button state show.
+            // AddCoins returning false means nothing is bought.
+            if(PlayerInfoMgr.AddCoins(-GetCost()))
             {
                 TSingleton<LevelMgr>.S.SwitchLevel(false);
                 // nowLevel + 1 is logged after SwitchLevel has run.
@@ -88,6 +88,8 @@ namespace SydaTia.Game
                 this.transform.SetAsLastSibling();
                 m_Data = TDMapTable.GetData(level);
                 m_PriceText.text = BigIntToShortHelper.BigToShortString(GetCost(), BigIntToShortHelper.ShortType.ShortLine);
+                // The buttons follow the new price at once, not only at the next coin change.
+                OnCoinsAdd(0);
             }
         }
 

@@ -22,8 +22,10 @@ namespace SydaTia.Game
             if(m_DataConf != null)
             {
                 CoreEffectData data = DataClassHandler<GameData>.data.coreData.GetCoreEffData(m_DataConf.id);
-                // An unowned skill is priced at level 0.
+                // An unowned skill is priced at level 0, less the cost discount the row shows.
                 BigInteger price = FormulaCaculator.CalcFormulaVal(m_DataConf.formulald, data == null ? 0 : data.effLvl, m_DataConf.PriceFloats);
+                float discount = (100 - float.Parse(TSingleton<SkillMgr>.S.GetValueById((int)SkillCoreData.DicountCost).ToString())) / 100;
+                price = price * ((int)(discount * 100)) / 100;
                 if(PlayerInfoMgr.AddCoins(-1 * price))
                 {
                     AddLevel(m_DataConf.id.ToString());

@@ -70,8 +70,8 @@ namespace SydaTia.Game
                 }
             }
 
-            // With a zero limit the slider value divides by zero.
-            item.levelSlider.value = data == null ? 0f : (float)data.effLvl / (float)conf.lvlLimit;
+            // A skill that never maxes out keeps an empty slider.
+            item.levelSlider.value = data == null || conf.lvlLimit <= 0 ? 0f : (float)data.effLvl / (float)conf.lvlLimit;
             item.priceText.text =
                 isFinish ? TDLanguageTable.Get("Max")
                 : "$" + BigIntToShortHelper.BigToShortString(price, BigIntToShortHelper.ShortType.ShortLine, "\n");

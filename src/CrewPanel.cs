@@ -208,7 +208,7 @@ namespace SydaTia.Game
             TMonoSingleton<AudioMgr>.S.PlaySound(SoundButton.defaultClickSound);
             Show(false);
             HideSelfWithAnim();
-            if (m_Info != null)
+            if (m_Info != null && m_type == 1)
             {
                 TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("CrewOnStage", m_Info.id.ToString());
             }

@@ -24,7 +24,7 @@ namespace SydaTia.Game
         {
             base.OnUpgradeClick(index);
             TDCrew conf = TDCrewTable.GetData(index + 1);
-            CrewInfo info = TSingleton<CrewMgr>.S.GetCrewInfoById(conf.id);
+            CrewInfo info = conf == null ? null : TSingleton<CrewMgr>.S.GetCrewInfoById(conf.id);
             if (conf != null)
             {
                 BigInteger price = FormulaCaculator.CalcFormulaVal(conf.formulald, info == null ? 0 : info.level, conf.PriceFloats);

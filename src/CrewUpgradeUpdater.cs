@@ -73,8 +73,9 @@ namespace SydaTia.Game
             bool canUpByAd = TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady;
             item.upgradeImage.SetNativeSize();
             item.btnConfirm.interactable = canUp ? false : PlayerInfoMgr.playerGems >= price;
-            // For example, level 3 with lvlLimit 10 fills the slider to 0.3.
-            item.levelSlider.value = info == null ? 0 : info.level / (float)conf.lvlLimit;
+            // For example, level 3 with lvlLimit 10 fills the slider to 0.3; with no limit it stays
+            // empty.
+            item.levelSlider.value = info == null || conf.lvlLimit <= 0 ? 0 : info.level / (float)conf.lvlLimit;
         }        
 	}
 }

@@ -12,15 +12,17 @@ namespace SydaTia.Game {
         [SerializeField] Image m_BoxImage;
 
         ResLoader m_Loader;
+        int m_Timer = -1;
         public override void OnInit() {
             m_DailyButton.onClick.AddListener(OnClickDaily);
-            TMonoSingleton<Timer>.S.Post2Really(TimeUpdate, 1f, -1);
+            m_Timer = TMonoSingleton<Timer>.S.Post2Really(TimeUpdate, 1f, -1);
 
             m_Loader = ResLoader.Allocate("DailyGift");
         }
 
         public override void BeforeDestroy() {
             m_DailyButton.onClick.RemoveAllListeners();
+            TMonoSingleton<Timer>.S.Cancel(m_Timer);
         }
 
         void OnClickDaily() {

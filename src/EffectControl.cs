@@ -201,7 +201,8 @@ namespace SydaTia.Game
                 src, effect.transform);
 
             // The gem holds in place for 1 s, then shrinks and moves over duration; the callback
-            // runs before the object is recycled.
+            // runs before the object is recycled, so a reused gem starts again at full size.
+            effect.transform.localScale = Vector3.one;
             effect.transform.DOScale(Vector3.one * 0.5f, duration).SetDelay(1f);
             effect.transform.DOLocalMove(des, duration).SetDelay(1f).OnComplete(() =>
             {

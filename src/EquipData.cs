@@ -190,14 +190,13 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// When all slots are in use, the equipment currently in the target slot is unequipped
-        /// first.
+        /// When the target slot is in use, the equipment currently in it is unequipped first.
         /// </summary>
         public void EquipByIndex(int id,int index)
         {
             GetEquipMap().TryGetValue(id, out EquipInfo temp);
 
-            if (TSingleton<EquipMgr>.S.GetCurrentEquipNum() >= TDConstTable.QueryInt(ConstType.MAX_EQUIP_NUM))
+            if (GetCurrentList()[index] != -1)
             {
                 GetCurrentMap().TryGetValue(index, out int oldId);
                 GetEquipMap().TryGetValue(oldId, out EquipInfo oldE);

@@ -21,6 +21,7 @@ namespace SydaTia.Game
         private EquipInfo m_Info;
         private UpgradeEquipGroup m_EquipPanel;
 		private AbstractPanel m_Panel;
+        private Material m_Mat;
 
         private void Awake()
         {
@@ -34,10 +35,11 @@ namespace SydaTia.Game
 
 		public void SetData(EquipInfo info,UpgradeEquipGroup equip,AbstractPanel panel)
         {
-            // Each slot gets its own material, so setting the grey amount on one icon does not
-            // change the others.
-            var mat = new Material(ShaderFinder.FindShader("Custom/GreyUI"));
-            m_Icon.material = mat;
+            // Each slot gets its own material, made once, so setting the grey amount on one icon
+            // does not change the others.
+            if (m_Mat == null)
+                m_Mat = new Material(ShaderFinder.FindShader("Custom/GreyUI"));
+            m_Icon.material = m_Mat;
 			m_Panel = panel;
             m_Info = info;
             m_EquipPanel = equip;

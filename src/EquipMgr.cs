@@ -61,10 +61,10 @@ namespace SydaTia.Game
 
         public void EquipLevelUp(EquipInfo info)
         {
-            // At level 5 the cost is 0, so a call still raises the level with no pieces spent.
+            // The level stops at the table's cap, where the piece steps end.
             int grayPieceNeed = GetNeedPieceByLevel(info.level);
 
-            if (info.ownPiece >= grayPieceNeed)
+            if (info.level < info.Data().lvlLimit && info.ownPiece >= grayPieceNeed)
             {
                 info.ownPiece -= grayPieceNeed;
                 info.level++;

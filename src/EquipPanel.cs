@@ -76,7 +76,8 @@ namespace SydaTia.Game
 
         private bool HasPieces()
         {
-            return m_Info.ownPiece >= TSingleton<EquipMgr>.S.GetNeedPieceByLevel(m_Info.level);
+            // Pieces count only below the level cap, where the piece steps end.
+            return m_Info.level < m_Info.Data().lvlLimit && m_Info.ownPiece >= TSingleton<EquipMgr>.S.GetNeedPieceByLevel(m_Info.level);
         }
 
         private void UpdateUI()

@@ -360,8 +360,10 @@ namespace SydaTia.Game
         /// <summary>
         /// Rolls 1 to 100 against FishRates. The first fish is taken when the roll is below rate0
         /// minus skillRate; a later fish i when the roll is above the sum of the rates before it
-        /// and at most that sum plus rate[i]. If nothing matches, index 0 is used. Example: rates
-        /// 60, 30 and 10 with skill 0: a roll of 30 gives fish 0, 70 fish 1 and 95 fish 2.
+        /// and at most that sum plus rate[i], where the second fish's window starts at rate0 minus
+        /// skillRate. If nothing matches, index 0 is used. Example: rates 60, 30 and 10 with skill
+        /// 0: a roll of 30 gives fish 0, 70 fish 1 and 95 fish 2; with skill 20 a roll of 50 gives
+        /// fish 1.
         /// </summary>
         public int RandomFishId(int skillRate)
         {
@@ -387,7 +389,7 @@ namespace SydaTia.Game
                 }
                 else
                 {
-                    if (rate > sum && rate <= m_MapData.FishRates[i] + sum)
+                    if (rate > sum - (i == 1 ? skillRate : 0) && rate <= m_MapData.FishRates[i] + sum)
                     {
                         length = i;
                         break;

@@ -122,12 +122,12 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Negative counts subtract; the total is clamped at zero and the string copy refreshed for
-        /// saving.
+        /// Negative counts subtract; the total (read from the saved string after a load) is clamped
+        /// at zero and the string copy refreshed for saving.
         /// </summary>
         public void AddGoldCount(BigInteger count)
         {
-            m_GoldCount += count;
+            m_GoldCount = GetCoins() + count;
             if (m_GoldCount < 0)
             {
                 m_GoldCount = 0;
@@ -138,7 +138,7 @@ namespace SydaTia.Game
 
         public void AddGemCount(BigInteger count)
         {
-            m_GemCount += count;
+            m_GemCount = GetGems() + count;
             if (m_GemCount < 0)
             {
                 m_GemCount = 0;

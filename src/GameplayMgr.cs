@@ -85,11 +85,13 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Saves the timestamp immediately, then every 60 seconds, repeating without end (-1).
+        /// Saves the timestamp immediately, then every 60 seconds, repeating without end (-1); a
+        /// timer from an earlier start is cancelled first.
         /// </summary>
         public void StartTimeRecord()
         {
             OnGameTimeRecord(0);
+            TMonoSingleton<Timer>.S.Cancel(m_GameplayTimer);
             m_GameplayTimer = TMonoSingleton<Timer>.S.Post2Really(OnGameTimeRecord, 60, -1);
         }
 

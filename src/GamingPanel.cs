@@ -639,6 +639,9 @@ namespace SydaTia.Game
 		private bool CheckBoatBtn()
 		{
             bool isAble = false;
+            // The target is picked again on every check, so one that has since been raised to its
+            // cap is not kept.
+            m_DirectUpId = -1;
             if (m_ScrollGroup.gameObject.activeSelf)
                 return false;
             
@@ -658,8 +661,8 @@ namespace SydaTia.Game
                 }
                 else
                 {
-                    // A target that is already set is kept, so the price shown and the upgrade
-                    // charged stay tied to the first pick until it is tapped.
+                    // The price shown is read right after this pick, so it and the upgrade
+                    // charged stay tied to the same target.
                     if (m_DirectUpId < 0)
                         m_DirectUpId = 0;
                     return true;

@@ -85,7 +85,7 @@ namespace SydaTia.Game
 
         private void BuildRows()
         {
-            m_Rows.ForEach(p => Object.Destroy(p.gameObject));
+            m_Rows.ForEach(p => { Object.Destroy(p.equipIcon.material); Object.Destroy(p.gameObject); });
             m_Rows.Clear();
             m_RowItems.Clear();
 
@@ -98,6 +98,9 @@ namespace SydaTia.Game
                 GamingUpgradePrefab row = Instantiate(m_RowPrefab.gameObject, m_Content, false).GetComponent<GamingUpgradePrefab>();
                 row.gameObject.SetActive(true);
                 row.m_Loader = m_Loader;
+                // Each row's equipment icon gets its own material, so the grey effect set on one
+                // row does not change the others.
+                row.equipIcon.material = new Material(row.equipIcon.material);
                 UpgradeHandler handler = TSingleton<UpgradeHandlerMgr>.S.GetUpgradeHandler(item.id);
                 int index = int.Parse(item.keyName);
                 row.btnConfirm.onClick.AddListener(() => handler.OnUpgradeClick(index));

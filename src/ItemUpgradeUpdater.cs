@@ -42,8 +42,9 @@ namespace SydaTia.Game
             // The price is for the next level, so level + 1 goes into the formula.
             BigInteger price = FormulaCaculator.CalcFormulaVal(info.Data().formulald, info.level + 1, info.Data().PriceFloats);
             item.priceText.text = price.ToString();
-            // An upgrade needs both enough gems and enough pieces for the current level.
-            item.btnConfirm.interactable = DataClassHandler<GameData>.data.GetGems() >= price && !(info.ownPiece < TSingleton<EquipMgr>.S.GetNeedPieceByLevel(info.level));
+            // An upgrade needs a level below the cap, enough gems and enough pieces for the
+            // current level.
+            item.btnConfirm.interactable = info.level < info.Data().lvlLimit && DataClassHandler<GameData>.data.GetGems() >= price && !(info.ownPiece < TSingleton<EquipMgr>.S.GetNeedPieceByLevel(info.level));
             if (item.btnConfirm.interactable)
             {
                 item.upgradeImage.sprite = item.m_Loader.FindSprite("GameSpritesData", "ui-XBL-button-crew1");

@@ -83,9 +83,9 @@ namespace SydaTia.Game
             TDEquipBox box = TDEquipBoxTable.GetData(m_Rare);
             if (box != null)
             {
-                // The price drops by one gem per elapsed minute. With unlockDiamond 30, unlockTime
-                // 3600 and 3000 s left: 30 - (600 / 60) = 20.
-                return box.unlockDiamond - (int)((box.unlockTime - GetCurrentTime()) / 60f);
+                // The price drops by one gem per elapsed minute, down to 0. With unlockDiamond 30,
+                // unlockTime 3600 and 3000 s left: 30 - (600 / 60) = 20.
+                return Mathf.Max(0, box.unlockDiamond - (int)((box.unlockTime - GetCurrentTime()) / 60f));
             }
             return 0;
         }

@@ -43,9 +43,10 @@ namespace SydaTia.Game
         {
             if (gameObject.activeSelf)
             {
-                // Closing while active claims the fish, so dismissal counts as a claim. It runs
-                // before m_StarObj is cleared so the event still carries the star object.
-                OnClaim();
+                // Closing while active claims the fish not claimed yet, so dismissal counts as a
+                // claim. It runs before m_StarObj is cleared so the event still carries the star.
+                if (m_StarObj != null)
+                    OnClaim();
                 btnClaim.onClick.RemoveListener(OnClaim);
                 m_Data = null;
                 m_StarObj = null;
@@ -57,6 +58,9 @@ namespace SydaTia.Game
             DataClassHandler<GameData>.data.fishData.ClaimFishId(m_FishID);
             if (m_StarObj != null)
                 TSingleton<EventSystem>.S.Send<EventID>(EventID.OnStarClaim, m_StarObj);
+            // The claimed star is let go, so neither the button nor the close claims it again.
+            btnClaim.onClick.RemoveListener(OnClaim);
+            m_StarObj = null;
         }
     }
 }

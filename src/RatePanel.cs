@@ -32,8 +32,8 @@ namespace SydaTia.Game
             for (int i = 0; i < m_StarToggles.Length; i++)
             {
                 int index = i;
-                // Only a toggle turning on reacts, so the isOn changes made inside ShowStar do not
-                // start a second pass for stars already on.
+                // Only a toggle turning on reacts; ShowStar lights the stars below it without
+                // notifying, so one pick runs one pass.
                 m_StarToggles[i].onValueChanged.AddListener((isSelect) =>
                     {
                         if (isSelect)
@@ -89,7 +89,7 @@ namespace SydaTia.Game
             // Fills every star up to the chosen one, so picking the third lights the first three.
             for (int i = 0; i <= index; i++)
             {
-                m_StarToggles[i].isOn = true;
+                m_StarToggles[i].SetIsOnWithoutNotify(true);
                 m_StarToggles[i].GetComponent<Image>().sprite = GameExtensions.FindSprite(m_Loader, "SideSpritesData", "ui-RightSidebar-11-Star");
             }
 

@@ -151,8 +151,8 @@ namespace SydaTia.Game
         {
             var coin = TSingleton<SkillMgr>.S.GetValueById(1032);
             var extra = (100 + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1035).ToString())) / 100;
-            // Converted to an integer percent so the BigInteger math stays whole-number.
-            int temp = (int)(extra * 100);
+            // Converted to the nearest integer percent so the BigInteger math stays whole-number.
+            int temp = Mathf.RoundToInt(extra * 100);
             var coinToAdd = coin * temp / 1000;
             PlayerInfoMgr.AddCoins(coinToAdd);
         }

@@ -59,11 +59,11 @@ namespace SydaTia.Game
             ExtractSkill();
             ExtractSkillBase();
             ExtractSkillAdd();
-            // Unlock_map must hold at least two '#'-separated ints, for example "3#120" gives
-            // unlockMap 3 and unlockExp 120; fewer values make the indexing below throw.
+            // Unlock_map holds two '#'-separated ints, for example "3#120" gives unlockMap 3 and
+            // unlockExp 120; a missing value reads as 0.
             var tmp = Helper.String2ListInt(unlock_map, "#");
-            unlockMap = tmp[0];
-            unlockExp = tmp[1];
+            unlockMap = tmp.Count > 0 ? tmp[0] : 0;
+            unlockExp = tmp.Count > 1 ? tmp[1] : 0;
 		}
 
         void ExtractPrice()

@@ -10,8 +10,7 @@ namespace SydaTia.Game
 	public static class TDFishTable
 	{
         /// <summary>
-        /// These rarity lists are never cleared in Parse, so reloading the table appends every fish
-        /// again and duplicates them.
+        /// The rarity lists are cleared in Parse with the rows, so a reload lists every fish once.
         /// </summary>
         private static List<TDFish> commonList = new List<TDFish>();
         private static List<TDFish> rareList = new List<TDFish>();
@@ -29,8 +28,7 @@ namespace SydaTia.Game
             get { return epicList; }
         }
 	    /// <summary>
-	    /// Runs after Reset for every row, including a duplicate id that OnAddRow rejected, so such
-	    /// a row still lands in a rarity list.
+	    /// Runs after Reset for every row that OnAddRow kept; a duplicate id lands in no list.
 	    /// </summary>
 	    private static void CompleteRowAdd(TDFish tdData)
 	    {
@@ -80,12 +78,15 @@ namespace SydaTia.Game
         private static Dictionary<int, TDFish> m_DataCache = new Dictionary<int, TDFish>();
         private static List<TDFish> m_DataList = new List<TDFish>();
 		/// <summary>
-		/// Clears only the id cache and the full list; the rarity lists keep their old entries.
+		/// Clears the id cache, the full list and the rarity lists before reading the rows.
 		/// </summary>
 		public static void Parse(byte [] fileData)
 		{
 			m_DataCache.Clear();
             m_DataList.Clear();
+            commonList.Clear();
+            rareList.Clear();
+            epicList.Clear();
 			DataStreamReader dataR = new DataStreamReader(fileData);
 				
 			int rowCount = dataR.GetRowCount();
@@ -97,7 +98,8 @@ namespace SydaTia.Game
 				memberInstance.ReadRow(dataR, filedIndex);
                 OnAddRow(memberInstance);
                 memberInstance.Reset();
-                CompleteRowAdd(memberInstance);
+                if (m_DataCache[memberInstance.id] == memberInstance)
+                    CompleteRowAdd(memberInstance);
 			}
 
 			Log.i (string.Format("Parse Success TDFish"));

@@ -10,13 +10,12 @@ namespace SydaTia.Game
     public static class TDMapTable
     {
         /// <summary>
-        /// CostMap is indexed by row order, not by map id, and Parse never clears it, so a reload
-        /// appends more costs after the old ones.
+        /// CostMap is indexed by row order, not by map id, and Parse clears it with the rows.
         /// </summary>
         static List<BigInteger> CostMap = new List<BigInteger>();
         /// <summary>
-        /// Runs for every row, including rejected duplicates, so CostMap can hold more entries than
-        /// the cache; an empty Unlock is passed straight to the constructor.
+        /// Runs for every row that OnAddRow kept, so CostMap follows the data list; an empty Unlock
+        /// is passed straight to the constructor.
         /// </summary>
         private static void CompleteRowAdd(TDMap tdData)
         {
@@ -41,12 +40,13 @@ namespace SydaTia.Game
         private static Dictionary<int, TDMap> m_DataCache = new Dictionary<int, TDMap>();
         private static List<TDMap> m_DataList = new List<TDMap>();
         /// <summary>
-        /// The id cache and list are reset here, but the static CostMap is not.
+        /// The id cache, the list and the static CostMap are reset here.
         /// </summary>
         public static void Parse(byte[] fileData)
         {
             m_DataCache.Clear();
             m_DataList.Clear();
+            CostMap.Clear();
             DataStreamReader dataR = new DataStreamReader(fileData);
 
             int rowCount = dataR.GetRowCount();
@@ -58,7 +58,8 @@ namespace SydaTia.Game
                 memberInstance.ReadRow(dataR, filedIndex);
                 OnAddRow(memberInstance);
                 memberInstance.Reset();
-                CompleteRowAdd(memberInstance);
+                if (m_DataCache[memberInstance.id] == memberInstance)
+                    CompleteRowAdd(memberInstance);
             }
 
             Log.i(string.Format("Parse Success TDMap"));

@@ -24,8 +24,8 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Runs for every parsed row, including one whose id was rejected as a duplicate, so such a
-        /// row still adds its weight here.
+        /// Runs for every row that OnAddRow kept; a row whose id was rejected as a duplicate adds
+        /// no weight.
         /// </summary>
         static void CompleteRowAdd(TDSpin tdData)
         {
@@ -102,7 +102,8 @@ namespace SydaTia.Game
 
                 //添加行后数据的补齐
                 memberInstance.Reset();
-                CompleteRowAdd(memberInstance);
+                if (m_DataCache[memberInstance.id] == memberInstance)
+                    CompleteRowAdd(memberInstance);
             }
             Ixberex.Log.i(string.Format("Parse Success TDSpin"));
         }

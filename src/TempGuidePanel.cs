@@ -54,7 +54,7 @@ namespace SydaTia.Game
                             if (m_Count > 2)
                             {
                                 HideSelfWithAnim();
-                                m_Hand.DOKill();
+                                m_Hand.GetComponent<RectTransform>().DOKill();
                             }
                         });
             }            
@@ -83,7 +83,7 @@ namespace SydaTia.Game
         private void OnTouchStart(Gesture ges)
         {
             HideSelfWithAnim();
-            m_Hand.DOKill();
+            m_Hand.GetComponent<RectTransform>().DOKill();
         }
     }
 }

@@ -62,7 +62,7 @@ namespace SydaTia.Game
                     {
                         var data = DataClassHandler<GameData>.data.coreData.GetCoreEffData(cfg.id);
                         var prices = FormulaCaculator.CalcFormulaVal(cfg.formulald, data == null ? 0 : data.effLvl, cfg.PriceFloats);
-                        if (DataClassHandler<GameData>.data.GetCoins() >= prices && data.effLvl < cfg.lvlLimit)
+                        if (DataClassHandler<GameData>.data.GetCoins() >= prices && (data == null ? 0 : data.effLvl) < cfg.lvlLimit)
                         {
                             return cfg;
                         }

@@ -146,7 +146,7 @@ namespace SydaTia.Game
                 PlayerPrefs.SetInt("freespin368653", m_LeftSpinNum);
                 StartWheel();
             }
-            // Re-enabled only in WheelComplete.
+            // Re-enabled in WheelComplete, or when the ad gives no spin.
             m_BtnWheel.interactable = false;
             TSingleton<EventSystem>.S.Send(EventID.OnWheelClicked);
             TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("ClickBonus",
@@ -172,6 +172,11 @@ namespace SydaTia.Game
             if(isShowSuccess && isRewardSuccess)
             {
                 StartWheel();
+            }
+            else
+            {
+                // No spin follows, so the button is given back at once.
+                m_BtnWheel.interactable = true;
             }
             UpdateUI();
         }

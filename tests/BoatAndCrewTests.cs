@@ -171,37 +171,52 @@ public class BoatAndCrewTests
     // ---- rules, branches and error paths ----
 
     [Fact]
-    public void ShortOfCoinsASkillRowOffersTheAdWhoseRewardUpgradesAndAlwaysIsRemembered()
+    public void BoatRowsChargeTheCutPriceTheyShowAndShortOfItASkillOffersTheAdWhoseRewardUpgradesAndAlwaysIsRemembered()
     {
+        using var quiet = Play.NoCat();
         PlayerPrefs.SetInt("UpgradeNoAdPopUp3365123", 0);
-        // Crew 4's price cut lets the row show a price below the one the upgrade charges.
+        // Crew 4's price cut: the boat and skill rows show and charge the cut price.
         if (CrewMgr.S.GetCrewInfoById(4) == null) CrewMgr.S.GetCrewById(4);
         UIMgr.S.ClosePanelAsUIID(UIID.CrewPanel);
+        Play.Data.coreData.coreLvl = 0;
         CloseScroll();
         Play.TapBottom("Boat");
         var skill = TDCarrierSkillTable.GetData(2);
-        Action shortOfFullPrice = () =>
-        {
-            Spend();
-            var price = FormulaCaculator.CalcFormulaVal(skill.formulald, SkillLvl(2), skill.PriceFloats);
-            PlayerInfoMgr.AddCoins(price * (100 - int.Parse(SkillMgr.S.GetValueById(1038).ToString())) / 100);
-        };
+        Func<BigInteger, BigInteger> cut = price => price * (100 - int.Parse(SkillMgr.S.GetValueById(1038).ToString())) / 100;
+        Func<BigInteger> skillPrice = () => cut(FormulaCaculator.CalcFormulaVal(skill.formulald, SkillLvl(2), skill.PriceFloats));
+        Spend();
+        PlayerInfoMgr.AddCoins(cut(500));
+        Assert.Equal("$" + cut(500), Rows[0].priceText.text);
+        Play.Click(Rows[0].btnConfirm);
+        Assert.Equal(1, (int)Play.Data.coreData.coreLvl);
+        Assert.Equal(new BigInteger(0), Play.Coins);
+
         int lvl = SkillLvl(2);
-        shortOfFullPrice();
+        PlayerInfoMgr.AddCoins(skillPrice());
         Play.Click(Rows[2].btnConfirm);
+        Assert.Equal(lvl + 1, SkillLvl(2));
+        Assert.Equal(new BigInteger(0), Play.Coins);
+        Play.Frames(3.5f);
+
+        // Short of the price the row is off, and the upgrade's refusal offers the ad.
+        lvl = SkillLvl(2);
+        PlayerInfoMgr.AddCoins(skillPrice() - 1);
+        Assert.False(Rows[2].btnConfirm.interactable);
+        Rows[2].btnConfirm.onClick.Invoke();
         Play.Click(Play.Panel<AdConfirmPanel>(UIID.AdConfirmPanel), "m_BtnCancel");
         Play.Frames(0.5f);
         Assert.Equal(lvl, SkillLvl(2));
 
-        Play.Click(Rows[2].btnConfirm);
+        Rows[2].btnConfirm.onClick.Invoke();
         Play.Field<Toggle>(Play.Panel<AdConfirmPanel>(UIID.AdConfirmPanel), "m_ToggleAlways").isOn = true;
         Play.Click(Play.Panel<AdConfirmPanel>(UIID.AdConfirmPanel), "m_BtnOk");
         Play.Frames(0.5f);
         Assert.Equal(lvl + 1, SkillLvl(2));
         Assert.Equal(1, PlayerPrefs.GetInt("UpgradeNoAdPopUp3365123"));
 
-        shortOfFullPrice();
-        Play.Click(Rows[2].btnConfirm);
+        Spend();
+        PlayerInfoMgr.AddCoins(skillPrice() - 1);
+        Rows[2].btnConfirm.onClick.Invoke();
         Assert.Null(UIMgr.S.FindPanel(UIID.AdConfirmPanel));
         Play.Frames(0.5f);
         Assert.Equal(lvl + 2, SkillLvl(2));
@@ -264,6 +279,22 @@ public class BoatAndCrewTests
         PlayerInfoMgr.AddCoins(1);
         Assert.False(Play.Bottom("Boat").ThroughButton.gameObject.activeSelf);
         CloseScroll();
+
+        // A boat picked for the one-tap, then bought through the list as the last one, gives way to a skill.
+        Spend();
+        Play.Data.coreData.coreLvl = TDCarrierTable.count - 2;
+        PlayerInfoMgr.AddCoins(new BigInteger(TDCarrierTable.GetData(TDCarrierTable.count).unlock));
+        Assert.True(Play.Bottom("Boat").ThroughButton.gameObject.activeSelf);
+        Play.TapBottom("Boat");
+        Play.Click(Rows[0].btnConfirm);
+        CloseScroll();
+        int levels = Play.Data.coreData.lstEffDatas.Sum(d => d.effLvl);
+        PlayerInfoMgr.AddCoins(1000000);
+        Play.Click(Play.Bottom("Boat").ThroughButton.Button);
+        Assert.Equal(TDCarrierTable.count - 1, (int)Play.Data.coreData.coreLvl);
+        Assert.Equal(levels + 1, Play.Data.coreData.lstEffDatas.Sum(d => d.effLvl));
+        Play.Frames(3.5f);
+        Play.Data.coreData.coreLvl = 0;
     }
 
     [Fact]
@@ -289,6 +320,8 @@ public class BoatAndCrewTests
         });
 
         Assert.Equal(3, refused);
+        // A crew upgrade for a row the crew table lacks does nothing.
+        UpgradeHandlerMgr.S.GetUpgradeHandler(TDUpgradeItemTable.DictGroupItems[(int)UpgradeTypeEnum.Crew][0].id).OnUpgradeClick(TDCrewTable.count);
         Assert.Equal(0, (int)Play.Data.coreData.coreLvl);
         Assert.Equal(new BigInteger(499), Play.Coins);
         Assert.Equal(new BigInteger(7), Play.Gems);

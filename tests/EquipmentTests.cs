@@ -83,6 +83,11 @@ public class EquipmentTests
         Assert.Equal("Lv.1", Text("m_LevelText"));
         Assert.Equal("0/2", Text("m_PieceText"));
         Assert.Equal(new BigInteger(0), Play.Gems);
+        // Each row greys its own icon: piece 1 is owned now, piece 2 not yet.
+        EquipMgr.S.GetEquipInfoById(2).level = 0;
+        PlayerInfoMgr.AddGems(0);
+        Assert.Equal(0f, Rows[0].equipIcon.material.GetFloat("_EffectAmount"));
+        Assert.Equal(1f, Rows[1].equipIcon.material.GetFloat("_EffectAmount"));
 
         Play.Click(Panel, "m_BtnEquip");
         Assert.Equal("Unequip", Text("m_EquipText"));
@@ -126,6 +131,14 @@ public class EquipmentTests
         Assert.Equal(new BigInteger(5), SkillMgr.S.GetValueById(1023));
         Assert.Equal(new BigInteger(0), SkillMgr.S.GetValueById(1028));
         Assert.Equal("equip_icon_1", HudIcon(0).sprite.name);
+
+        // A choose-mode tap on a taken slot while other slots are free takes the old piece off.
+        Start(2, 1, 0);
+        EquipMgr.S.SwitchEquip(EquipMgr.S.GetEquipInfoById(2));
+        group.EnterChooseMode(1);
+        Play.Click(Play.Field<Button>(Slot(0), "m_ClickButton"));
+        Assert.Equal(1, EquipMgr.S.GetEquipedList()[0]);
+        Assert.False(EquipMgr.S.GetEquipInfoById(2).isEquiped);
         Start(1, 1, 0);
         Play.TapBottom("Item");
     }
@@ -154,6 +167,17 @@ public class EquipmentTests
         Assert.Equal(1, info.level);
         Assert.Equal(2, info.ownPiece);
         Assert.Equal(new BigInteger(39), Play.Gems);
+        Close(Panel, "m_BtnClose");
+
+        // At the level cap nothing more is offered or taken.
+        info = Start(3, info.Data().lvlLimit, 3);
+        PlayerInfoMgr.AddGems(1000);
+        Assert.False(Rows[2].btnConfirm.interactable);
+        Play.Click(Rows[2].btnIcon);
+        Assert.False(CanUpgrade);
+        EquipMgr.S.EquipLevelUp(info);
+        Assert.Equal(info.Data().lvlLimit, info.level);
+        Assert.Equal(3, info.ownPiece);
         Close(Panel, "m_BtnClose");
     }
 

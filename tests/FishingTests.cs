@@ -112,7 +112,9 @@ public class FishingTests
     public void J7_TheCatCatchesFishOnItsOwnTimer()
     {
         using var catches = new Count(EventID.OnCatch);
-        BoatMgr.S.CloseAutoFish(); BoatMgr.S.OpenAutoFish();   // a fresh 5 s countdown
+        BoatMgr.S.OpenAutoFish(); BoatMgr.S.CloseAutoFish();   // a second open replaces the running cat, so one close stops it
+        Assert.Empty(Play.Field<List<TimeCreater>>(BoatMgr.S, "m_creaters").OfType<AutoFishCreater>());
+        BoatMgr.S.OpenAutoFish();   // a fresh 5 s countdown
         RandomHelper.Seed(7);
         var coins = Play.Coins;
         Play.Frames(4.5f); Assert.Equal(0, catches.n);
@@ -159,6 +161,10 @@ public class FishingTests
         Assert.True(Play.Gems.Equals(gems + 1) && counter.text == Play.Gems.ToString());
         Play.Frames(10f);
         Assert.DoesNotContain(bird, Entities);
+        // The gem from the pool starts at full size again.
+        Swipe(Spawn<Bird>(() => FishMgr.S.CreateBird()), Vector3.up);
+        Assert.Equal(Vector3.one, counter.transform.parent.GetComponentsInChildren<ParticleCtrller>().Last().transform.localScale);
+        Play.Frames(2f);
     }
 
     [Fact]
@@ -175,6 +181,8 @@ public class FishingTests
         Assert.InRange((long.Parse(equip.leftTime) - GameExtensions.CurrentTimeMillis()) / 1000, unlock - 5, unlock);
         Assert.Equal(new[] { BoxTypeEnum.Coin, BoxTypeEnum.Gem, BoxTypeEnum.Equipment }, Play.Data.boxData.GetBoxes().Skip(count).Select(b => (BoxTypeEnum)b.type));
         Assert.True(added.n == 3 && Icons("m_BoxItems") == icons + 3);
+        plain.Set(1028, 30); plain.Set(1035, 20);
+        Assert.Equal((Value(FishMgr.S.GetMostValuableFishId()) * 150).ToString(), SwipeNewBox(BoxTypeEnum.Coin).amount);
     }
 
     [Fact]
@@ -250,6 +258,9 @@ public class FishingTests
         var drawn = Enumerable.Range(0, 2000).Select(i => FishMgr.S.RandomFishId(0)).ToList();
         for (int i = 0; i < map.FishIDs.Count; i++)
             Assert.InRange(drawn.Count(id => id == map.FishIDs[i]) / 20f, map.FishRates[i] - 4, map.FishRates[i] + 4);
+        // A rarer-fish skill of 20 moves that share from the first fish to the second.
+        drawn = Enumerable.Range(0, 2000).Select(i => FishMgr.S.RandomFishId(20)).ToList();
+        Assert.InRange(drawn.Count(id => id == map.FishIDs[1]) / 20f, map.FishRates[1] + 16, map.FishRates[1] + 24);
     }
 
     [Fact]

@@ -53,11 +53,16 @@ public class ProgressTests
     {
         int level = Play.Data.nowLevel;
         var next = TDMapTable.GetData(level + 1);
-        SetCoins(new BigInteger(next.unlock) + 10);
+        // A map price cut of 20% (skill 1037) is shown and charged.
+        var skills = Play.Field<System.Collections.Generic.Dictionary<int, BigInteger>>(SkillMgr.S, "m_CoreSkillMap");
+        skills[1037] = 20;
+        var price = new BigInteger(next.unlock) * 80 / 100;
+        SetCoins(price + 10);
         var page = Play.Field<CompassUnlockPage>(OpenCompass(), "m_UnlockPage");
-        Assert.Equal(BigIntToShortHelper.BigToShortString(new BigInteger(next.unlock), BigIntToShortHelper.ShortType.ShortLine), Play.Field<Text>(page, "m_PriceText").text);
+        Assert.Equal(BigIntToShortHelper.BigToShortString(price, BigIntToShortHelper.ShortType.ShortLine), Play.Field<Text>(page, "m_PriceText").text);
 
         Play.Click(page, "m_BtnUnlock");
+        skills.Remove(1037);
         Assert.Equal(new BigInteger(10), Play.Coins);
         Play.Frames(1f);
         var loading = Play.Panel<LoadingPanel>(UIID.LoadingPanel);

@@ -324,8 +324,13 @@ public class RewardTests
         panel = Tap(star);
         var fishGroup = Play.Field<MotivationFishGroup>(panel, "m_GroupFish");
         Assert.Equal(TDLanguageTable.Get(TDFishTable.GetData(5).fishName), fishGroup.txtName.text);
+        int claims = 0;
+        OnEvent count = (k, p) => claims++;
+        EventSystem.S.Register(EventID.OnStarClaim, count);
         Play.Click(fishGroup.btnClaim);
         Close(panel);
+        EventSystem.S.UnRegister(EventID.OnStarClaim, count);
+        Assert.Equal(1, claims);
         Assert.DoesNotContain(5, Play.Data.fishData.GetUnClaimFishIds());
         Assert.DoesNotContain(star, stars);
     }

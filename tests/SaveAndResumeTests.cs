@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Ixberex;
 using LitJson;
 using SydaTia.Game;
@@ -56,6 +57,13 @@ public class SaveAndResumeTests
         foreach (JsonData crew in again["crewData"]["lstCrews"]) hasCrew4 |= (int)crew["id"] == 4;
         Assert.True(hasCrew4);
         Assert.Equal(Play.Data.nowLevel, (int)again["nowLevel"]);
+
+        // A loaded save adds to the balance it holds, before anything has read it.
+        var loaded = JsonMapper.ToObject<GameData>(JsonMapper.ToJson(again));
+        loaded.AddGoldCount(5);
+        loaded.AddGemCount(2);
+        Assert.Equal(new BigInteger((string)again["strCoins"]) + 5, loaded.GetCoins());
+        Assert.Equal(new BigInteger((string)again["strGems"]) + 2, loaded.GetGems());
     }
 
     [Fact]
@@ -110,5 +118,7 @@ public class SaveAndResumeTests
         Play.Frames(0.5f);
         Assert.Equal(before + reward * 2, Play.Coins);
         Assert.Null(UIMgr.S.FindPanel(UIID.OfflinePanel));
+        // Every resume restarts the minute save, and one save timer runs.
+        Assert.Single(Play.Field<System.Collections.IList>(Timer.S, "m_Items").Cast<object>(), t => Play.Field<Delegate>(t, "callback").Method.Name == "OnGameTimeRecord");
     }
 }

@@ -35,6 +35,8 @@ public class ShopAndSettingsTests
         PlayerInfoMgr.AddGems(-Play.Gems + 7);
         var boosts = Play.Field<BoostItemPrefeb[]>(Item<BoostsItem>(shop), "m_Items");
         Assert.Equal(3, boosts.Length);
+        Assert.Equal(TDLanguageTable.Get("Boosts_1"), Play.Field<Text>(boosts[0], "m_TitleText").text);
+        Assert.Equal(TDLanguageTable.Get("Boosts_1_Des"), Play.Field<Text>(boosts[0], "m_DescText").text);
         var coins = Play.Coins;
         Play.Click(boosts[1], "m_BoostButton");
         Assert.Equal(new BigInteger(2), Play.Gems);
@@ -77,6 +79,8 @@ public class ShopAndSettingsTests
         }
 
         Play.CloseShop(shop);
+        // The closed shop's daily gift no longer ticks.
+        Assert.DoesNotContain(Play.Field<System.Collections.IList>(Timer.S, "m_Items").Cast<object>(), t => Play.Field<Delegate>(t, "callback").Target is DailyGiftItem);
     }
 
     [Fact]
@@ -173,6 +177,7 @@ public class ShopAndSettingsTests
         Assert.Equal(5, stars.Length);
         stars[4].isOn = true;
         Assert.True(m_Game.Logged("[SDK stand-in] SocialMgr.OpenMarketRatePage"));
+        lock (m_Game.Log) Assert.Single(m_Game.Log, l => l.Contains("[Analytics stand-in] RateStar "));
         Play.Frames(0.5f);
         Assert.Null(UIMgr.S.FindPanel(UIID.RatePanel));
         Assert.Equal(1, PlayerPrefs.GetInt("HasRate"));

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Text;
 using Ixberex;
 using SydaTia.Game;
@@ -20,6 +22,28 @@ public class TableTests
         Assert.Equal(100, TDEquipBoxTable.BoxRanks[TDEquipBoxTable.BoxRanks.Count - 1]);
         Assert.NotEmpty(TDEquipmentTable.QualifiedEquips[3]);
         Assert.Equal(60, TDPurchaseTable.GetData("p1").itemNum);
+    }
+
+    [Fact]
+    public void AReloadReplacesATablesRowsAndListsAndACrewRowWithoutItsUnlockMapStillLoads()
+    {
+        var dir = Path.Combine(AppContext.BaseDirectory, "Bin", "Table");
+        int common = TDFishTable.CommonList.Count;
+        TDFishTable.Reload(File.ReadAllBytes(Path.Combine(dir, "Fish.txt")));
+        Assert.Equal(common, TDFishTable.CommonList.Count);
+
+        var map = File.ReadAllText(Path.Combine(dir, "Map.txt"));
+        TDMapTable.Reload(Encoding.UTF8.GetBytes(map.Replace("\t5000\t", "\t6000\t")));
+        Assert.Equal(new BigInteger(6000), TDMapTable.GetCostByIndex(1));
+        TDMapTable.Reload(Encoding.UTF8.GetBytes(map));
+        Assert.Equal(new BigInteger(5000), TDMapTable.GetCostByIndex(1));
+
+        var crew = File.ReadAllText(Path.Combine(dir, "Crew.txt"));
+        TDCrewTable.Reload(Encoding.UTF8.GetBytes(crew.Replace("Crew_Name_2\t1#0\t", "Crew_Name_2\t\t")));
+        Assert.Equal(0, Play.Field<int>(TDCrewTable.GetData(2), "unlockMap"));
+        Assert.NotNull(TDCrewTable.GetData(TDCrewTable.count));
+        TDCrewTable.Reload(Encoding.UTF8.GetBytes(crew));
+        Assert.Equal(1, Play.Field<int>(TDCrewTable.GetData(2), "unlockMap"));
     }
 
     [Fact]

@@ -105,6 +105,7 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
+        public void SetIsOnWithoutNotify(bool value) { m_IsOn = value; }
     }
 
     public class Slider : Selectable
