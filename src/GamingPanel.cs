@@ -663,8 +663,7 @@ namespace SydaTia.Game
                 {
                     // The price shown is read right after this pick, so it and the upgrade
                     // charged stay tied to the same target.
-                    if (m_DirectUpId < 0)
-                        m_DirectUpId = 0;
+                    m_DirectUpId = 0;
                     return true;
                 }
             }
@@ -686,8 +685,7 @@ namespace SydaTia.Game
 
                         if (DataClassHandler<GameData>.data.GetCoins() >= cost)
                         {
-                            if (m_DirectUpId < 0)
-                                m_DirectUpId = skillDatas[i].id;
+                            m_DirectUpId = skillDatas[i].id;
                             return true;
                         }
                     }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using Ixberex;
 using LitJson;
 using SydaTia.Game;
@@ -119,6 +118,6 @@ public class SaveAndResumeTests
         Assert.Equal(before + reward * 2, Play.Coins);
         Assert.Null(UIMgr.S.FindPanel(UIID.OfflinePanel));
         // Every resume restarts the minute save, and one save timer runs.
-        Assert.Single(Play.Field<System.Collections.IList>(Timer.S, "m_Items").Cast<object>(), t => Play.Field<Delegate>(t, "callback").Method.Name == "OnGameTimeRecord");
+        Assert.Single(Play.TimerCallbacks, c => c.Method.Name == "OnGameTimeRecord");
     }
 }

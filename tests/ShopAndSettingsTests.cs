@@ -80,7 +80,7 @@ public class ShopAndSettingsTests
 
         Play.CloseShop(shop);
         // The closed shop's daily gift no longer ticks.
-        Assert.DoesNotContain(Play.Field<System.Collections.IList>(Timer.S, "m_Items").Cast<object>(), t => Play.Field<Delegate>(t, "callback").Target is DailyGiftItem);
+        Assert.DoesNotContain(Play.TimerCallbacks, c => c.Target is DailyGiftItem);
     }
 
     [Fact]
